@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AchievementCountRequirement : Requirement {
+    public override bool CheckRequirements(int level) {
+        if(GetAchievementManager().numberOfUnclaimedAchievements > 0){
+            return true;
+        }
+
+        return false;
+    }
+}
