@@ -52,9 +52,9 @@ public class ConversationHolder : GameClass {
 	}
 
 	public ConversationEntity GetConversationEntity(ConversationID conversationID){
-		// IDs above CapGuy map to this floor's entities offset by 2; the rest use the head
+		// IDs above HeadCultist map to this floor's entities offset by 2; the rest use the head
 		// cultist.
-		if(conversationID > ConversationID.CapGuy){
+		if(conversationID > ConversationID.HeadCultist){
 			return conversationEntities[(int)conversationID - 2];
 		}
 		return GetTowerManager().headCultist.GetConversationEntity();

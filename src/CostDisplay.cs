@@ -16,7 +16,7 @@ public class CostDisplay : CurrencyDisplay {
 					amountText.color = GetUIManager().GetCannotAffordColor();
 				}
 
-				amountText.text = TurnCurrencyToNiceText(GetStoredCurrency().currencyID, newAmount, true) + "/" + TurnCurrencyToNiceText(GetStoredCurrency().currencyID, GetStoredAmount());
+				amountText.text = TurnCurrencyToNiceText(GetStoredCurrency().currencyID, newAmount, true) + "/" + TurnCurrencyToNiceText(GetStoredCurrency().currencyID, GetStoredAmount(), true);
 			}
 		}
 	}

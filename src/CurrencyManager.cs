@@ -1,27 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// Should match the currency list
-public enum CurrencyID
-{
-    None,
-    Cards,
-    Prestige,
-    Days,
-    Flesh,
-    Bones,
-    Blood,
-    BloodGems,
-    Prestige10,
-    DaysClaimed,
-    XP,
-    ZealPoints,
-    ZealPointsUntracked,
-    KnightCards,
-    GambleToken,
-    DailyChestsClaimed,
-}
-
 public class CurrencyManager : Manager {
     // Has to match with its ID above
     public List<Currency> currencies;

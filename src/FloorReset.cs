@@ -6,4 +6,5 @@ public enum FloorReset : int
 	Nothing = 3,
 	All = 0,
 	Levels = 1,
+	DoNotReset = 2,
 }

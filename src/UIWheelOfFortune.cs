@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UIExtension;
 
 /// <summary>
 /// Prize wheel screen. The spin button is enabled only while the currency requirement is met.
