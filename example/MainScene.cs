@@ -108,20 +108,21 @@ public static class MainScene
     }
 
     /// <summary>
-    /// Gives every empty Text, Image, Animator, Transform and RectTransform field of the component a
-    /// fresh child named after the field; a field named rectTransform gets the component's own.
+    /// Gives every empty Text, Image, Animator, Transform and RectTransform field of the component,
+    /// except those named to skip, a fresh child named after the field; a field named rectTransform
+    /// gets the component's own.
     /// </summary>
-    public static T Fill<T>(T component) where T : Component
+    public static T Fill<T>(T component, params string[] skip) where T : Component
     {
-        return Fill(component, component.transform);
+        return Fill(component, component.transform, skip);
     }
 
-    public static T Fill<T>(T component, Transform parent) where T : Component
+    public static T Fill<T>(T component, Transform parent, params string[] skip) where T : Component
     {
         foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             Type type = field.FieldType;
-            if ((field.GetValue(component) as UnityEngine.Object) != null)
+            if ((field.GetValue(component) as UnityEngine.Object) != null || Array.IndexOf(skip, field.Name) >= 0)
             {
                 continue;
             }
@@ -683,7 +684,7 @@ public static class MainScene
         Transform soulShop = Obj("SoulShopEntry", hall.transform).transform;
         OpenBtn("OpenSoulShop", soulShop, UIID.UISoulShop);
         hall.differentPanels = new Transform[] { apocalypse, soulShop };
-        greatHallPanel = Fill(hall);
+        greatHallPanel = Fill(hall, "levelText", "currencyText");
 
         UIBuildFloorPanel build = Panel<UIBuildFloorPanel>("BuildPanel", templates);
         build.unknownFloor = Blank("Unknown");
@@ -692,13 +693,13 @@ public static class MainScene
         ConfirmBtn("Build", build, ConfirmID.BuildFloor).transform.SetParent(build.upgradeHolder);
         build.requirementHolder = Obj("Locked", build.transform).GetComponent<RectTransform>();
         build.requirementText = Add<Text>("Requirement", build.requirementHolder);
-        buildPanel = Fill(build);
+        buildPanel = Fill(build, "levelText", "currencyText");
 
         UIFloorPanel research = Panel<UIFloorPanel>("ResearchPanel", templates);
         research.showLevelWithText = true;
         research.currencyDisplay = Costs("Cost", research.transform);
         ConfirmBtn("Research", research, ConfirmID.UpgradeResearch);
-        researchPanel = Fill(research);
+        researchPanel = Fill(research, "currencyText");
 
         UIFloorPanelCurrencyProducer mine = Producing<UIFloorPanelCurrencyProducer>("CurrencyProducerPanel");
         mine.dropBundleDisplay = Drops("Drops", mine.transform);
@@ -716,7 +717,7 @@ public static class MainScene
 
         UIFloorPanelGenerator generator = Panel<UIFloorPanelGenerator>("GeneratorPanel", templates);
         generator.progressBar = Bar("Charge", generator.transform);
-        generatorPanel = Fill(generator);
+        generatorPanel = Fill(generator, "currencyText");
 
         UIFloorPanelCannon cannon = Panel<UIFloorPanelCannon>("CannonPanel", templates);
         cannon.progressBar = Bar("Charge", cannon.transform);
@@ -728,7 +729,7 @@ public static class MainScene
         upgrade.currencyDisplay = Bundle<CostBundleDisplay, CurrencyDisplay>("Cost", upgrade.transform, 1);
         upgrade.currencyDisplay.upgradeButton = GameBtn<GameButton>("Upgrade", upgrade.transform);
         upgrade.currencyDisplay.upgradeButton.mainButton.onClick.AddListener(upgrade.OnPress);
-        game.towerManager.overridePanel = Fill(upgrade);
+        game.towerManager.overridePanel = Fill(upgrade, "currencyText");
     }
 
 
@@ -975,7 +976,7 @@ public static class MainScene
         panel.isPurchasePanel = isPurchasePanel;
         panel.instructionText = instruction;
         panel.returnToPreviousUI = true;
-        Fill(panel);
+        Fill(panel, "levelText", typeof(T) == typeof(UIConfirmRewardPanel) ? "" : "currencyText");
         UIConfirmUpgradeCreaturePanel creature = panel as UIConfirmUpgradeCreaturePanel;
         if (creature != null)
         {

@@ -149,7 +149,8 @@ public static class Program
     }
 
     /// <summary>
-    /// Taps the visible button whose name, or the end of whose path, is the given name.
+    /// Taps the visible button with the given name. "Panel1/Build" names the Build button inside
+    /// Panel1: the parts must appear in the button's path in order, the last being its own name.
     /// </summary>
     public static string Tap(string name)
     {
@@ -170,6 +171,25 @@ public static class Program
         return buttons[0].Tap() ? "tapped " + paths[0] : paths[0] + " can't be pressed";
     }
 
+    static bool IsNamed(string path, string name)
+    {
+        string[] parts = path.Split('/');
+        string[] wanted = name.Split('/');
+        if (parts[parts.Length - 1] != wanted[wanted.Length - 1])
+        {
+            return false;
+        }
+        int next = 0;
+        for (int i = 0; i < parts.Length - 1 && next < wanted.Length - 1; i++)
+        {
+            if (parts[i] == wanted[next])
+            {
+                next++;
+            }
+        }
+        return next == wanted.Length - 1;
+    }
+
     static void Find(Transform transform, string path, string name, List<string> paths, List<Button> buttons)
     {
         if (!transform.gameObject.activeInHierarchy || IsHidden(transform))
@@ -178,7 +198,7 @@ public static class Program
         }
         path = path.Length == 0 ? transform.name : path + "/" + transform.name;
         Button button = transform.GetComponent<Button>();
-        if (button != null && (path == name || path.EndsWith("/" + name)))
+        if (button != null && IsNamed(path, name))
         {
             paths.Add(path);
             buttons.Add(button);
