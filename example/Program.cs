@@ -101,7 +101,7 @@ public static class Program
 
     /// <summary>
     /// What the screen shows: every visible text with its object path, and every visible button
-    /// with whether it can be pressed. Animations decide visibility in the game, so a speech bubble
+    /// with whether it is lit (its pressed look) and whether it can be pressed. Animations decide visibility in the game, so a speech bubble
     /// the game has hidden and the tutorial panel with no tutorial running count as hidden.
     /// </summary>
     public static string Screen()
@@ -129,7 +129,9 @@ public static class Program
         Button button = transform.GetComponent<Button>();
         if (button != null)
         {
-            output.AppendLine("[" + path + "]" + (button.interactable ? "" : " (can't be pressed)"));
+            GameButton gameButton = transform.GetComponent<GameButton>();
+            string state = gameButton != null && gameButton.IsOverridden() ? " (on)" : "";
+            output.AppendLine("[" + path + "]" + state + (button.interactable ? "" : " (can't be pressed)"));
         }
         for (int i = 0; i < transform.childCount; i++)
         {
@@ -173,7 +175,7 @@ public static class Program
 
     static bool IsNamed(string path, string name)
     {
-        string[] parts = path.Split('/');
+        string[] parts = path.Replace("(Clone)", "").Split('/');
         string[] wanted = name.Split('/');
         if (parts[parts.Length - 1] != wanted[wanted.Length - 1])
         {

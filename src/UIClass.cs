@@ -35,7 +35,7 @@ public class UIClass : GameClass
 
 	public virtual void PressBackButtonClosePanel()
 	{
-
+		GetUIManager().PressReturnButton();
 	}
 
 	/// <summary>

@@ -20,10 +20,10 @@ public class UIOptions : UIClass {
 
 	public void UpdateSoundButtons () {
 		soundButton.OverrideButton(GetSoundManager().IsSoundOn());
-		// Both toggles are drawn in their on or off state and made non-interactable.
-		soundButton.SetInteractability(false);
+		// Both toggles are drawn in their on or off state and stay tappable.
+		soundButton.SetInteractability(true);
 		musicButton.OverrideButton(GetSoundManager().IsMusicOn());
-		musicButton.SetInteractability(false);
+		musicButton.SetInteractability(true);
 
 		versionNumber.text = "Version "+GetGameManager().GetVersionNumber();
 

@@ -138,6 +138,7 @@ public class GameManager : Manager
         apocalypseManager.InitializeManager();
         achievementManager.InitializeManager();
         uiManager.InitializeManager();
+        soundManager.InitializeManager();
         tutorialManager.InitializeManager();
 
         OneTimeSetup();
