@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -20,6 +21,19 @@ public static class Play
     }
 
     /// <summary>
+    /// A player past the first-run cutscene and the first tutorials, holding the given dark energy.
+    /// </summary>
+    public static void Veteran(double darkEnergy)
+    {
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetInt("OneTimeSetup", 1);
+        Save("AchievementSaveTutorialInitialQuantity", 3);
+        Save("AchievementSaveTutorialBuildQuantity", 3);
+        Give(CurrencyID.DarkEnergy, darkEnergy);
+        Start();
+    }
+
+    /// <summary>
     /// The game starts again on the saved prefs, as on the next launch.
     /// </summary>
     public static void Start()
@@ -28,6 +42,21 @@ public static class Play
         SceneManager.RegisterScene("Main", MainScene.Build);
         SceneManager.LoadScene("Main");
         Engine.Frame();
+    }
+
+    public static void Save(string key, double value)
+    {
+        PlayerPrefs.SetString(key, value.ToString());
+    }
+
+    public static void Give(CurrencyID currencyID, double amount)
+    {
+        Save("CurrencySave" + currencyID + "Quantity", amount);
+    }
+
+    public static double Owned(CurrencyID currencyID)
+    {
+        return GameManager.gameManager.currencyManager.FindCurrencyByID(currencyID).GetQuantity();
     }
 
     public static string Screen()
@@ -42,8 +71,53 @@ public static class Play
         Engine.Frame();
     }
 
+    /// <summary>
+    /// The shown panel whose name text is the given one, e.g. "Panel3" for "Mine".
+    /// </summary>
+    public static string PanelNamed(string mainName)
+    {
+        foreach (string line in Screen().Split('\n'))
+        {
+            if (line.TrimEnd().EndsWith("/mainName: " + mainName))
+            {
+                string[] parts = line.Split('/');
+                return parts[Array.IndexOf(parts, "Content") + 1];
+            }
+        }
+        throw new Exception(mainName + " is not shown");
+    }
+
+    /// <summary>
+    /// Builds a floor from the top build floor's list, confirming the purchase.
+    /// </summary>
+    public static void Build(string floorName)
+    {
+        if (GameManager.gameManager.towerManager.GetActiveFloor().GetEntityID() != EntityID.FloorBuildAbove)
+        {
+            Tap("Top");
+        }
+        Tap(PanelNamed(floorName) + "/Build");
+        Tap("Confirm");
+    }
+
     public static void Wait(double seconds)
     {
         Engine.Run(seconds);
+    }
+
+    /// <summary>
+    /// Runs the game until the screen shows the text, for at most the given seconds.
+    /// </summary>
+    public static bool WaitFor(string text, double seconds)
+    {
+        for (double waited = 0; waited < seconds; waited += 0.5)
+        {
+            if (Screen().Contains(text))
+            {
+                return true;
+            }
+            Engine.Run(0.5);
+        }
+        return Screen().Contains(text);
     }
 }
