@@ -83,9 +83,11 @@ public class FloorReinforcementEntity : FloorEntity {
 		dropShipCurrency = GetCurrencyManager().FindCurrencyByID(CurrencyID.DropShipTime);
 
 		// A stored time under 60 is raised to 60 so the first arrival isn't immediate; otherwise
-		// the field starts at zero and the leave branch runs.
+		// the saved countdown goes on.
 		if(dropShipCurrency.GetQuantity() < 60){
 			reinforcementArriveTime = 60;
+		}else{
+			reinforcementArriveTime = (int)dropShipCurrency.GetQuantity();
 		}
 		activeDropOffShip = Instantiate(dropOffShip, dropOffShip.shipSpawn, Quaternion.identity) as DropOffShipEntity;
 		activeDropOffShip.Initialize();
@@ -119,8 +121,8 @@ public class FloorReinforcementEntity : FloorEntity {
 			crate.gameObject.SetActive(true);
 		}
 
-		// Remaining arrival time is mirrored into a currency, presumably so it is saved and read
-		// back in Initialize.
+		// Remaining arrival time is mirrored into a currency, so it is saved and read back in
+		// Initialize.
 		dropShipCurrency.SetQuantity(reinforcementArriveTime);
 
 		yield return new WaitForSeconds(1);
