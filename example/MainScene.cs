@@ -864,6 +864,7 @@ public static class MainScene
         Btn("Combat", tabs.allOthers, tower.SetCombatFloor);
         GameButton port = GameBtn("Reinforcements", tabs.allOthers, tower.SetReenforcementFloor);
         port.requirement = Needs(port.gameObject, reinforcementFloor, 1);
+        port.hideIfFailedRequirement = false;
         ui.uiTabs = tabs;
     }
 
@@ -1259,7 +1260,7 @@ public static class MainScene
         UIIAPPanel itemPanel = Panel<UIIAPPanel>("ItemPanel", templates);
         itemPanel.mainButton = Btn("Buy", itemPanel.transform, itemPanel.OnPress);
         itemPanel.alreadyBought = Label("Bought", itemPanel.transform, "Already bought").transform;
-        Fill(itemPanel);
+        Fill(itemPanel, "levelText");
         shop.pages = new UIClass[] { Page("Gems", shop, header, itemPanel, gems), Page("Bundles", shop, header, itemPanel, iap.superGeneratorBundle, iap.teslaBundle) };
         shop.buttons = new GameButton[2];
         for (int i = 0; i < 2; i++)
@@ -1285,7 +1286,9 @@ public static class MainScene
         list.allPanels = new UIPanel[items.Length];
         for (int i = 0; i < items.Length; i++)
         {
-            list.allPanels[i] = itemPanel;
+            list.allPanels[i] = UnityEngine.Object.Instantiate(itemPanel);
+            list.allPanels[i].name = items[i].name + "Panel";
+            list.allPanels[i].transform.SetParent(templates);
         }
         page.allPanelLists = new UIPanelList[] { list };
         return page;
