@@ -61,6 +61,7 @@ public static class MainScene
         game.dailyRewardManager = Add<DailyRewardManager>("DailyRewardManager", managers);
         game.dailyRewardManager.textAsset = Data("daily.csv");
         game.dailyRewardManager.rewardTemplate = Entity<RewardCurrencyEntity>(EntityID.None, templates);
+        game.dailyRewardManager.rewardTemplate.confirmID = ConfirmID.GrantedReward;
         Cost(game.dailyRewardManager.rewardTemplate);
         game.offlineManager = Add<OfflineManager>("OfflineManager", managers);
         game.fortuneWheelManager = Add<FortuneWheelManager>("FortuneWheelManager", managers);
@@ -995,7 +996,7 @@ public static class MainScene
     static UIOffline Offline()
     {
         OfflineManager offline = game.offlineManager;
-        UIOfflineCurrencyPanel earned = Fill(Panel<UIOfflineCurrencyPanel>("OfflineCurrencyPanel", templates));
+        UIOfflineCurrencyPanel earned = Fill(Panel<UIOfflineCurrencyPanel>("OfflineCurrencyPanel", templates), "levelText");
         UIOffline offlineUI = Ui<UIOffline>("Offline", uiRoot, UIID.UIOffline, OnBackButtonPress.ClosePanel);
         offlineUI.returnable = false;
         offlineUI.shopHolder = ShopHolder(offlineUI.mainPanel, earned, false);
@@ -1004,6 +1005,7 @@ public static class MainScene
         offline.doubleOfflineReward = Entity<OfflineBoostReward>(EntityID.DoubleOfflineRewards, offline.transform);
         offline.doubleOfflineReward.isAdReward = true;
         offlineUI.offlineDoubleButton = Btn("Double", offlineUI.mainPanel, offline.doubleOfflineReward.PurchaseOrUnlockEntity);
+        Fill(offlineUI, offlineUI.offlinePanel, "offlineDoubleText");
         offline.uiOffline = Fill(offlineUI, offlineUI.mainPanel);
         return offlineUI;
     }
@@ -1088,13 +1090,14 @@ public static class MainScene
         UIAchievementPanel panel = Panel<UIAchievementPanel>("AchievementPanel", templates);
         panel.distanceBetweenPanelsX = 1000;
         panel.mainButton = Btn("Claim", panel.transform, panel.OnPress);
-        panel.dropDisplay = Drops("Reward", panel.transform);
+        panel.dropDisplay = Bundle<DropBundleDisplay, DropDisplay>("Reward", panel.transform, 1);
+        panel.dropDisplay.currencyDisplays[0].showNextAmount = false;
         panel.progressBar = Bar("Progress", panel.transform);
         panel.starSpriteHolder = Obj("Stars", panel.transform).GetComponent<RectTransform>();
         panel.starSprites = new Image[] { Add<Image>("Star1", panel.starSpriteHolder), Add<Image>("Star2", panel.starSpriteHolder), Add<Image>("Star3", panel.starSpriteHolder) };
         UIAchievements achievements = Ui<UIAchievements>("Achievements", uiRoot, UIID.UIAchievements, OnBackButtonPress.ClosePanel);
         achievements.manager = game.achievementManager;
-        achievements.shopHolder = ShopHolder(achievements.mainPanel, Fill(panel), false);
+        achievements.shopHolder = ShopHolder(achievements.mainPanel, Fill(panel, "levelText", "currencyText"), false);
         achievements.achievementComplete = Add<Text>("Complete", achievements.mainPanel);
         return achievements;
     }
@@ -1106,7 +1109,7 @@ public static class MainScene
         owned.currencyText = Add<Text>("Amount", owned.transform);
         UISelection inventory = Ui<UISelection>("Inventory", uiRoot, UIID.UIInventory, OnBackButtonPress.ClosePanel);
         inventory.manager = game.currencyManager;
-        inventory.shopHolder = ShopHolder(inventory.mainPanel, owned, false);
+        inventory.shopHolder = ShopHolder(inventory.mainPanel, Fill(owned, "levelText"), false);
         string[] categories = { "All", "Misc", "Creatures", "Buildings" };
         for (int i = 0; i < categories.Length; i++)
         {
