@@ -99,7 +99,8 @@ public class OfflineManager : Manager {
             // After a day or more, unclaimed days restart the streak at one.
             if (dif.Days >= 1 && daysCurrency.GetQuantity() != daysClaimedCurrency.GetQuantity())
             {
-				// FORCED FULL RESET.
+				// FORCED FULL RESET; the new streak starts counting from now.
+				GetSaveManager().SetSaveString("DailyRewardDate", Convert.ToString(ct));
 				ResetDailyReward();
 				return;
             }
