@@ -111,6 +111,8 @@ public class OfflineManager : Manager {
                     GetSaveManager().SetSaveString("DailyRewardDate", now);
 					daysCurrency = GetCurrencyManager().FindCurrencyByID(CurrencyID.Days);
 					daysCurrency.IncreaseQuantity(1);
+					// A new day makes the doubled offline reward claimable again.
+					doubleOfflineReward.SetQuantity(0);
 			
 					// If 16 or more, Reset to one.
 					if(daysCurrency.GetQuantity() >= 16)
