@@ -99,7 +99,8 @@ public class OfflineManager : Manager {
             // After a day or more, unclaimed days restart the streak at one.
             if (dif.Days >= 1 && daysCurrency.GetQuantity() != daysClaimedCurrency.GetQuantity())
             {
-				// FORCED FULL RESET.
+				// FORCED FULL RESET; the new streak starts counting from now.
+				GetSaveManager().SetSaveString("DailyRewardDate", Convert.ToString(ct));
 				ResetDailyReward();
 				return;
             }
@@ -110,6 +111,8 @@ public class OfflineManager : Manager {
                     GetSaveManager().SetSaveString("DailyRewardDate", now);
 					daysCurrency = GetCurrencyManager().FindCurrencyByID(CurrencyID.Days);
 					daysCurrency.IncreaseQuantity(1);
+					// A new day makes the doubled offline reward claimable again.
+					doubleOfflineReward.SetQuantity(0);
 			
 					// If 16 or more, Reset to one.
 					if(daysCurrency.GetQuantity() >= 16)
