@@ -53,9 +53,9 @@ public class FloorCurrencyProducerEntity : FloorProducerEntity {
         return (CurrencyDrop) gameEntities[number];
     }
     public override float GetSpawnTime(){
-        // Spawn time is multiplied by the speed boost, so a boost of 1.5 makes a 4-second spawn
-        // take 6 seconds.
-        return GetCurrencyDrop().GetSpawnTime() * (float)GetProductionSpeedBoost();
+        // Spawn time is divided by the speed boost, so a boost of 1.5 makes a 6-second spawn
+        // take 4 seconds.
+        return GetCurrencyDrop().GetSpawnTime() / (float)GetProductionSpeedBoost();
     }
 
 
