@@ -389,7 +389,9 @@ public static class MainScene
             Holder("Economy", true, true, Research<ResearchBonusEntity>(EntityID.ResearchMineProduction, true), Research<ResearchBonusEntity>(EntityID.ResearchGoblinDarkEnergy, true)),
             Holder("Warfare", true, true, Research<ResearchBonusEntity>(EntityID.ResearchGoblinBeastDamage, true)),
             Holder("Sorcery", true, true, Research<ResearchBonusEntity>(EntityID.ResearchSpell1Effect, true)) };
-        SpellEntity spell1 = Spell(EntityID.Spell1, CurrencyID.Spell1Time, 10, new float[] { 0.25f, 0.35f, 0.5f });
+        // Auto-cast fires Dark Punch again 5 s less its cooldown after the damage lands, so a
+        // cooldown of 2.5 s has run out by then.
+        SpellEntity spell1 = Spell(EntityID.Spell1, CurrencyID.Spell1Time, 2.5f, new float[] { 0.25f, 0.35f, 0.5f });
         SpellEntity spell2 = Spell(EntityID.Spell2, CurrencyID.Spell2Time, 20, new float[] { 3, 5 });
         SpellEntity spell3 = Spell(EntityID.Spell3, CurrencyID.Spell3Time, 30, new float[] { 0.2f, 0.5f });
         spellHolders = new BonusHolder[] { Holder("Dark Punch", true, false, spell1), Holder("Fear", true, false, spell2), Holder("Fury", true, false, spell3), Holder("Next Spell", true, false) };
@@ -907,13 +909,17 @@ public static class MainScene
         combat.rectTransform = combat.mainPanel.GetComponent<RectTransform>();
         combat.pinataProgressBar = Bar("PinataHealth", combat.mainPanel);
         combat.requirement = combat.gameObject.AddComponent<Requirement>();
+        // Each spell button sits in a slot that stays active, so the slot's requirement check runs
+        // again whenever the combat floor opens and shows a spell learned meanwhile.
         for (int i = 0; i < 3; i++)
         {
             SpellEntity spell = game.combatManager.activeSpells[i];
-            SpellButton button = GameBtn<SpellButton>("Spell" + (i + 1), combat.mainPanel);
+            SpellButton button = Add<SpellButton>("SpellSlot" + (i + 1), combat.mainPanel);
+            button.mainButton = Btn("Spell" + (i + 1), button.transform, button.OnPress);
+            button.rectTransform = button.mainButton.GetComponent<RectTransform>();
             button.spellNumber = i;
             button.requirement = Needs(button.gameObject, spell, 1);
-            SpellDisplay cooldown = Display<SpellDisplay>("Cooldown", button.transform);
+            SpellDisplay cooldown = Display<SpellDisplay>("Cooldown", button.mainButton.transform);
             cooldown.currencyID = spell.currencyID;
             cooldown.mainButton = button.mainButton;
         }
