@@ -1266,14 +1266,43 @@ public static class MainScene
         itemPanel.mainButton = Btn("Buy", itemPanel.transform, itemPanel.OnPress);
         itemPanel.alreadyBought = Label("Bought", itemPanel.transform, "Already bought").transform;
         Fill(itemPanel);
-        shop.pages = new UIClass[] { Page("Gems", shop, header, itemPanel, gems), Page("Bundles", shop, header, itemPanel, iap.superGeneratorBundle, iap.teslaBundle) };
-        shop.buttons = new GameButton[2];
-        for (int i = 0; i < 2; i++)
+        shop.pages = new UIClass[] { Page("Gems", shop, header, itemPanel, gems), Page("Bundles", shop, header, itemPanel, iap.superGeneratorBundle, iap.teslaBundle), Page("Skins", shop, header, SkinPanel(), Skin(EntityID.Creature1A_skin, "Warpaint Grunt", "War paint for the orc grunt.", 20, rewards)) };
+        shop.buttons = new GameButton[shop.pages.Length];
+        for (int i = 0; i < shop.pages.Length; i++)
         {
             int page = i;
             shop.buttons[i] = GameBtn(shop.pages[i].name + "Tab", shop.mainPanel, () => { shop.SetPageNumber(page); shop.UpdatePanel(); });
         }
         return shop;
+    }
+
+    /// <summary>
+    /// A creature skin sold for gems: the shop lists the reward that wraps it.
+    /// </summary>
+    static RewardGameEntity Skin(EntityID skinID, string entityName, string entityDesc, double gems, Transform parent)
+    {
+        CreatureSkinEntity skin = Entity<CreatureSkinEntity>(skinID, parent);
+        skin.entityName = entityName;
+        RewardGameEntity reward = Add<RewardGameEntity>(skinID + "Reward", parent);
+        reward.gameEntity = skin;
+        reward.entityName = entityName;
+        reward.entityDesc = entityDesc;
+        Cost(reward).linkedEntity = skin;
+        CurrencyRequirementObject price = new CurrencyRequirementObject();
+        price.currencyType = new CurrencyID[] { CurrencyID.Gems };
+        price.currencyAmount = new double[] { gems };
+        reward.purchaseRequirement.currencyRequirements = new CurrencyRequirementObject[] { price };
+        return reward;
+    }
+
+    static UIBuySkinPanel SkinPanel()
+    {
+        UIBuySkinPanel panel = Panel<UIBuySkinPanel>("SkinPanel", templates);
+        panel.mainButton = Btn("Buy", panel.transform, panel.OnPress);
+        panel.currencyDisplay = Costs("Cost", panel.transform);
+        panel.equipButton = GameBtn("Equip", panel.transform, panel.PressEquipButton);
+        panel.equipText = Add<Text>("State", panel.equipButton.transform);
+        return Fill(panel, "levelText", "currencyText");
     }
 
     static UIPanelListHolder Page(string name, UIPageHolder shop, UIPanel header, UIPanel itemPanel, params GameEntity[] items)

@@ -28,9 +28,10 @@ public class CreatureSkinEntity : GameEntity
 
 	public override void PurchaseOrUnlockSuccessful ()
 	{
-		base.PurchaseOrUnlockSuccessful ();
-		// A newly bought skin is equipped straight away.
+		// A newly bought skin is equipped straight away, before the base refreshes the panels that
+		// show it.
 		SetEquip (true);
+		base.PurchaseOrUnlockSuccessful ();
 	}
 
 	public void ToggleEquip ()
