@@ -822,7 +822,7 @@ public static class MainScene
         UITopButtons top = Ui<UITopButtons>("TopButtons", uiRoot, UIID.None, OnBackButtonPress.Nothing);
         top.tutorialTextHolder = Obj("Hint", top.mainPanel).transform;
         top.tutorialText = Add<Text>("Text", top.tutorialTextHolder);
-        CurrencyID[] shown = { CurrencyID.Gems, CurrencyID.DarkEnergy, CurrencyID.Souls, CurrencyID.FloorDropMineA, CurrencyID.CreatureDrop1A };
+        CurrencyID[] shown = { CurrencyID.Gems, CurrencyID.DarkEnergy, CurrencyID.Souls, CurrencyID.FloorDropMineA, CurrencyID.CreatureDrop1A, CurrencyID.Electricity };
         for (int i = 0; i < shown.Length; i++)
         {
             Owned(shown[i], top.mainPanel).doNotCreateButton = true;
@@ -986,6 +986,7 @@ public static class MainScene
         UIConfirmUpgradeCreaturePanel creature = panel as UIConfirmUpgradeCreaturePanel;
         if (creature != null)
         {
+            creature.levelText = Add<Text>("levelText", panel.transform);
             creature.dropBundleDisplay = Drops("Drops", panel.transform);
             creature.costBundleDisplay = Costs("SpawnCost", panel.transform);
         }
@@ -1130,12 +1131,12 @@ public static class MainScene
         {
             UIChantPanel chant = Panel<UIChantPanel>("Chant" + (i + 1), shop.mainPanel);
             chant.activeGameEntity = chants[i];
-            panels.Add(Fill(chant));
+            panels.Add(Fill(chant, "levelText", "currencyText"));
             UIPanel level = Panel<UIPanel>("Learn", chant.transform);
             level.activeGameEntity = chants[i].bonus[0];
             level.currencyDisplay = Costs("Cost", level.transform);
             ConfirmBtn("Learn", level, ConfirmID.UpgradeResearch);
-            panels.Add(Fill(level));
+            panels.Add(Fill(level, "currencyText"));
         }
         shop.allPanels = panels.ToArray();
         return shop;
