@@ -84,6 +84,7 @@ public class FloorChargerEntity : FloorEntity {
                 intialAmount = 0;
             } else {
                 intialAmount = intialAmount - GetCurrentBonusProgress();
+                SetCurrentBonusProgress(0);
                 DecreaseResearch();
             }
         }
