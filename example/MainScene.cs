@@ -390,7 +390,9 @@ public static class MainScene
             Holder("Economy", true, true, Research<ResearchBonusEntity>(EntityID.ResearchMineProduction, true), Research<ResearchBonusEntity>(EntityID.ResearchGoblinDarkEnergy, true)),
             Holder("Warfare", true, true, Research<ResearchBonusEntity>(EntityID.ResearchGoblinBeastDamage, true)),
             Holder("Sorcery", true, true, Research<ResearchBonusEntity>(EntityID.ResearchSpell1Effect, true)) };
-        SpellEntity spell1 = Spell(EntityID.Spell1, CurrencyID.Spell1Time, 10, new float[] { 0.25f, 0.35f, 0.5f });
+        // Auto-cast fires Dark Punch again 5 s less its cooldown after the damage lands, so a
+        // cooldown of 2.5 s has run out by then.
+        SpellEntity spell1 = Spell(EntityID.Spell1, CurrencyID.Spell1Time, 2.5f, new float[] { 0.25f, 0.35f, 0.5f });
         SpellEntity spell2 = Spell(EntityID.Spell2, CurrencyID.Spell2Time, 20, new float[] { 3, 5 });
         SpellEntity spell3 = Spell(EntityID.Spell3, CurrencyID.Spell3Time, 30, new float[] { 0.2f, 0.5f });
         spellHolders = new BonusHolder[] { Holder("Dark Punch", true, false, spell1), Holder("Fear", true, false, spell2), Holder("Fury", true, false, spell3), Holder("Next Spell", true, false) };
@@ -821,7 +823,7 @@ public static class MainScene
         UITopButtons top = Ui<UITopButtons>("TopButtons", uiRoot, UIID.None, OnBackButtonPress.Nothing);
         top.tutorialTextHolder = Obj("Hint", top.mainPanel).transform;
         top.tutorialText = Add<Text>("Text", top.tutorialTextHolder);
-        CurrencyID[] shown = { CurrencyID.Gems, CurrencyID.DarkEnergy, CurrencyID.Souls, CurrencyID.FloorDropMineA, CurrencyID.CreatureDrop1A };
+        CurrencyID[] shown = { CurrencyID.Gems, CurrencyID.DarkEnergy, CurrencyID.Souls, CurrencyID.FloorDropMineA, CurrencyID.CreatureDrop1A, CurrencyID.Electricity };
         for (int i = 0; i < shown.Length; i++)
         {
             Owned(shown[i], top.mainPanel).doNotCreateButton = true;
@@ -909,13 +911,17 @@ public static class MainScene
         combat.rectTransform = combat.mainPanel.GetComponent<RectTransform>();
         combat.pinataProgressBar = Bar("PinataHealth", combat.mainPanel);
         combat.requirement = combat.gameObject.AddComponent<Requirement>();
+        // Each spell button sits in a slot that stays active, so the slot's requirement check runs
+        // again whenever the combat floor opens and shows a spell learned meanwhile.
         for (int i = 0; i < 3; i++)
         {
             SpellEntity spell = game.combatManager.activeSpells[i];
-            SpellButton button = GameBtn<SpellButton>("Spell" + (i + 1), combat.mainPanel);
+            SpellButton button = Add<SpellButton>("SpellSlot" + (i + 1), combat.mainPanel);
+            button.mainButton = Btn("Spell" + (i + 1), button.transform, button.OnPress);
+            button.rectTransform = button.mainButton.GetComponent<RectTransform>();
             button.spellNumber = i;
             button.requirement = Needs(button.gameObject, spell, 1);
-            SpellDisplay cooldown = Display<SpellDisplay>("Cooldown", button.transform);
+            SpellDisplay cooldown = Display<SpellDisplay>("Cooldown", button.mainButton.transform);
             cooldown.currencyID = spell.currencyID;
             cooldown.mainButton = button.mainButton;
         }
@@ -982,6 +988,7 @@ public static class MainScene
         UIConfirmUpgradeCreaturePanel creature = panel as UIConfirmUpgradeCreaturePanel;
         if (creature != null)
         {
+            creature.levelText = Add<Text>("levelText", panel.transform);
             creature.dropBundleDisplay = Drops("Drops", panel.transform);
             creature.costBundleDisplay = Costs("SpawnCost", panel.transform);
         }
@@ -1128,12 +1135,12 @@ public static class MainScene
         {
             UIChantPanel chant = Panel<UIChantPanel>("Chant" + (i + 1), shop.mainPanel);
             chant.activeGameEntity = chants[i];
-            panels.Add(Fill(chant));
+            panels.Add(Fill(chant, "levelText", "currencyText"));
             UIPanel level = Panel<UIPanel>("Learn", chant.transform);
             level.activeGameEntity = chants[i].bonus[0];
             level.currencyDisplay = Costs("Cost", level.transform);
             ConfirmBtn("Learn", level, ConfirmID.UpgradeResearch);
-            panels.Add(Fill(level));
+            panels.Add(Fill(level, "currencyText"));
         }
         shop.allPanels = panels.ToArray();
         return shop;
@@ -1264,14 +1271,43 @@ public static class MainScene
         itemPanel.mainButton = Btn("Buy", itemPanel.transform, itemPanel.OnPress);
         itemPanel.alreadyBought = Label("Bought", itemPanel.transform, "Already bought").transform;
         Fill(itemPanel, "levelText");
-        shop.pages = new UIClass[] { Page("Gems", shop, header, itemPanel, gems), Page("Bundles", shop, header, itemPanel, iap.superGeneratorBundle, iap.teslaBundle) };
-        shop.buttons = new GameButton[2];
-        for (int i = 0; i < 2; i++)
+        shop.pages = new UIClass[] { Page("Gems", shop, header, itemPanel, gems), Page("Bundles", shop, header, itemPanel, iap.superGeneratorBundle, iap.teslaBundle), Page("Skins", shop, header, SkinPanel(), Skin(EntityID.Creature1A_skin, "Warpaint Grunt", "War paint for the orc grunt.", 20, rewards)) };
+        shop.buttons = new GameButton[shop.pages.Length];
+        for (int i = 0; i < shop.pages.Length; i++)
         {
             int page = i;
             shop.buttons[i] = GameBtn(shop.pages[i].name + "Tab", shop.mainPanel, () => { shop.SetPageNumber(page); shop.UpdatePanel(); });
         }
         return shop;
+    }
+
+    /// <summary>
+    /// A creature skin sold for gems: the shop lists the reward that wraps it.
+    /// </summary>
+    static RewardGameEntity Skin(EntityID skinID, string entityName, string entityDesc, double gems, Transform parent)
+    {
+        CreatureSkinEntity skin = Entity<CreatureSkinEntity>(skinID, parent);
+        skin.entityName = entityName;
+        RewardGameEntity reward = Add<RewardGameEntity>(skinID + "Reward", parent);
+        reward.gameEntity = skin;
+        reward.entityName = entityName;
+        reward.entityDesc = entityDesc;
+        Cost(reward).linkedEntity = skin;
+        CurrencyRequirementObject price = new CurrencyRequirementObject();
+        price.currencyType = new CurrencyID[] { CurrencyID.Gems };
+        price.currencyAmount = new double[] { gems };
+        reward.purchaseRequirement.currencyRequirements = new CurrencyRequirementObject[] { price };
+        return reward;
+    }
+
+    static UIBuySkinPanel SkinPanel()
+    {
+        UIBuySkinPanel panel = Panel<UIBuySkinPanel>("SkinPanel", templates);
+        panel.mainButton = Btn("Buy", panel.transform, panel.OnPress);
+        panel.currencyDisplay = Costs("Cost", panel.transform);
+        panel.equipButton = GameBtn("Equip", panel.transform, panel.PressEquipButton);
+        panel.equipText = Add<Text>("State", panel.equipButton.transform);
+        return Fill(panel, "levelText", "currencyText");
     }
 
     static UIPanelListHolder Page(string name, UIPageHolder shop, UIPanel header, UIPanel itemPanel, params GameEntity[] items)
