@@ -245,7 +245,7 @@ public class ApocalypseManager : Manager
                     apocalypseUI.PlayExplosion();
                 }
             }
-            timeMultiplier += GetTotalRampUp();
+            timeMultiplier = 1 + GetTotalRampUp() * secondsPassed;
             apocalypseUI.UpdateValues();
         }
 
@@ -253,7 +253,8 @@ public class ApocalypseManager : Manager
         apocalypseUI.BlowUpTower();
         FinishApocalypse();
         yield return new WaitForSeconds(2);
-        apocalypseUI.ShowApocalypseCompletePanel();
+        // Shows the complete panel with the broken tower and the totals just saved.
+        apocalypseUI.UpdatePanel();
     }
 
     /// <summary>
