@@ -14,7 +14,7 @@ public class IdolPanel : UIPanel {
 		//Check if lair is unlocked
 		if (idleLair.IsUnlocked () == true) {
 			mainIcon.color = Color.white;
-			damageText.text = ConvertToNiceNumber (idleLair.GetDamage(0d));
+			damageText.text = ConvertToNiceNumber (idleLair.GetDamage(1d));
 			durationText.text = ConvertToTime (idleLair.GetStartTime (), true);
 		} else {
 			mainIcon.color = Color.black;
