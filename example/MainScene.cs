@@ -959,6 +959,7 @@ public static class MainScene
             Confirm<UIConfirmCreatureProducerPanel>(ConfirmID.UpgradeCreatureFloor, ConfirmButtonsToShow.ConfirmDeny, true, "Upgrade?"),
             Confirm<UIConfirmUpgradeCreaturePanel>(ConfirmID.UpgradeUnit, ConfirmButtonsToShow.ConfirmDeny, true, "Upgrade?"),
             Confirm<UIConfirmUpgradeDropPanel>(ConfirmID.UpgradeDrop, ConfirmButtonsToShow.ConfirmDeny, true, "Upgrade?"),
+            Confirm<UIConfirmPanel>(ConfirmID.ApocalypseDouble, ConfirmButtonsToShow.ConfirmDeny, true, "Double the souls?"),
             Confirm<UIConfirmPanel>(ConfirmID.NotEnoughCurrency, ConfirmButtonsToShow.Confirm, false, "Not enough!"),
             Confirm<UIConfirmPanel>(ConfirmID.CurrencyInformation, ConfirmButtonsToShow.Confirm, false, ""),
             Confirm<UIConfirmRewardPanel>(ConfirmID.GrantedReward, ConfirmButtonsToShow.Confirm, false, "You got"),
@@ -1151,13 +1152,11 @@ public static class MainScene
 
         UIApocalypseStartPanel start = Panel<UIApocalypseStartPanel>("StartPanel", panel);
         start.idlePanels = new UIPanel[] { Idol(lair1, start.transform), Idol(lair2, start.transform) };
-        PurchaseButton doubleSouls = GameBtn<PurchaseButton>("DoubleSouls", start.transform);
-        doubleSouls.gameEntity = doubleApocalypse;
-        doubleSouls.hideIfFailedRequirement = false;
-        start.doubleSoulsButton = doubleSouls;
+        start.activeGameEntity = doubleApocalypse;
+        start.doubleSoulsButton = ConfirmBtn("DoubleSouls", start, ConfirmID.ApocalypseDouble);
         start.doubled = Label("Doubled", start.transform, "Souls doubled").transform;
         Btn("StartApocalypse", start.transform, apocalypse.StartApocalypse);
-        apocalypseUI.startPanel = Fill(start);
+        apocalypseUI.startPanel = Fill(start, "levelText", "currencyText", "secondaryText");
 
         UIPanel run = Panel<UIPanel>("ApocalypsePanel", panel);
         apocalypseUI.basedamageMultiplierText = Add<Text>("TimeMultiplier", run.transform);
