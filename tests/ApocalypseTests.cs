@@ -12,11 +12,6 @@ public class ApocalypseTests
         return GameManager.gameManager.towerManager;
     }
 
-    static double Saved(string key)
-    {
-        return GameManager.gameManager.saveManager.GetSaveDouble(key);
-    }
-
     /// <summary>
     /// Saves a floor as built at the given number, as a player who built it earlier left it.
     /// </summary>
@@ -150,7 +145,7 @@ public class ApocalypseTests
         Assert.Contains("FloorIdleLair1Spoke/Timer/TimeLeft: 19s", Play.Screen());
 
         Assert.True(Play.WaitFor("CompletePanel", 25));
-        Assert.Equal(1727.5, Saved("ApocalypseDamage"), 6);
+        Assert.Equal(1727.5, Play.Saved("ApocalypseDamage"), 6);
         Assert.Equal(172, Play.Owned(CurrencyID.Souls));
         Assert.Equal(0, Engine.exceptionCount);
     }
@@ -177,15 +172,15 @@ public class ApocalypseTests
         Assert.True(Play.WaitFor("Cutscene/Reset", 5));
         Play.Tap("Reset");
 
-        Assert.Equal(0, Saved("FloorSaveFloorMine1Quantity"));
+        Assert.Equal(0, Play.Saved("FloorSaveFloorMine1Quantity"));
         Assert.Null(Tower().FindActiveFloorEntityByID(EntityID.FloorMine1));
-        Assert.Equal(1, Saved("FloorSaveFloorSuperGenerator1Quantity"));
+        Assert.Equal(1, Play.Saved("FloorSaveFloorSuperGenerator1Quantity"));
         Assert.Equal(1, Tower().FindActiveFloorEntityByID(EntityID.FloorSuperGenerator1).GetFloorNumber());
         Assert.Equal(-1, Tower().FindActiveFloorEntityByID(EntityID.FloorIdleLair1).GetFloorNumber());
         Assert.Equal(0, Tower().FindActiveFloorEntityByID(EntityID.FloorGreatHall1).GetFloorNumber());
-        Assert.Equal(0, Saved("BonuSaveResearchMineProductionQuantity"));
-        Assert.Equal(1, Saved("BonuSaveResearchIdle1DamageQuantity"));
-        Assert.Equal(1, Saved("BonuSaveResearchChantSoulsQuantity"));
+        Assert.Equal(0, Play.Saved("BonuSaveResearchMineProductionQuantity"));
+        Assert.Equal(1, Play.Saved("BonuSaveResearchIdle1DamageQuantity"));
+        Assert.Equal(1, Play.Saved("BonuSaveResearchChantSoulsQuantity"));
         Assert.Equal(7, Play.Owned(CurrencyID.Souls));
         Assert.Equal(2, Play.Owned(CurrencyID.Prestige));
         Assert.Equal(0, Play.Owned(CurrencyID.DarkEnergy));

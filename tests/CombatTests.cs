@@ -45,15 +45,7 @@ public static class Tower
         Play.Tap(panel + "/Build");
         Play.Tap("Confirm");
         Play.Wait(15);
-        SkipTutorial();
-    }
-
-    public static void SkipTutorial()
-    {
-        for (int i = 0; i < 5 && Program.Tap("Next").StartsWith("tapped"); i++)
-        {
-            Engine.Frame();
-        }
+        Play.SkipTutorial();
     }
 
     /// <summary>
@@ -63,31 +55,9 @@ public static class Tower
     {
         Play.Tap("Combat");
         Play.Wait(15);
-        SkipTutorial();
+        Play.SkipTutorial();
         Play.Wait(1);
-        SkipTutorial();
-    }
-
-    /// <summary>
-    /// The text the screen shows for the object whose path ends with the given parts.
-    /// </summary>
-    public static string Shown(string pathEnd)
-    {
-        foreach (string line in Play.Screen().Split('\n'))
-        {
-            int colon = line.IndexOf(": ");
-            if (colon > 0 && line.Substring(0, colon).EndsWith("/" + pathEnd))
-            {
-                return line.Substring(colon + 2).TrimEnd('\r');
-            }
-        }
-        return null;
-    }
-
-    public static double Saved(string key)
-    {
-        string value = PlayerPrefs.GetString(key);
-        return value.Length == 0 ? 0 : Convert.ToDouble(value);
+        Play.SkipTutorial();
     }
 
     public static CombatManager Combat
@@ -109,12 +79,12 @@ public class CombatTests
 
         Assert.NotEmpty(Tower.Combat.allGroundCreatures);
         Assert.True(Tower.Combat.GetFirstCreature().IsInCombat());
-        Assert.True(Tower.Saved("EntityPinataQuantity") >= 2);
-        Assert.Equal("Stage " + (Tower.Saved("EntityPinataQuantity") + 1), Tower.Shown("Stage/Level"));
-        Assert.True(Tower.Saved("CurrencySaveGemsQuantity") >= 2);
-        Assert.True(Tower.Saved("CurrencySaveDarkEnergyQuantity") >= 2);
-        Assert.True(Tower.Saved("CurrencySaveCreatureDrop1AQuantity") >= 1);
-        Assert.Equal(Tower.Saved("CurrencySaveDarkEnergyQuantity") / 2, Tower.Saved("AchievementAchievementCreaturesDeadProgress"));
+        Assert.True(Play.Saved("EntityPinataQuantity") >= 2);
+        Assert.Equal("Stage " + (Play.Saved("EntityPinataQuantity") + 1), Play.Shown("Stage/Level"));
+        Assert.True(Play.Saved("CurrencySaveGemsQuantity") >= 2);
+        Assert.True(Play.Saved("CurrencySaveDarkEnergyQuantity") >= 2);
+        Assert.True(Play.Saved("CurrencySaveCreatureDrop1AQuantity") >= 1);
+        Assert.Equal(Play.Saved("CurrencySaveDarkEnergyQuantity") / 2, Play.Saved("AchievementAchievementCreaturesDeadProgress"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -125,22 +95,22 @@ public class CombatTests
         Tower.Restart("CurrencySaveCreatureDrop1AQuantity", "11");
         Play.Tap("Up");
         Play.Tap("UpgradeCreature");
-        Assert.Equal("Level 1", Tower.Shown("UpgradeUnitPanel(Clone)/levelText"));
-        Assert.Equal("20 >> 30", Tower.Shown("damageText"));
+        Assert.Equal("Level 1", Play.Shown("UpgradeUnitPanel(Clone)/levelText"));
+        Assert.Equal("20 >> 30", Play.Shown("damageText"));
         Play.Tap("Confirm");
         Play.Tap("UpgradeCreature");
-        Assert.Equal("Level 2", Tower.Shown("UpgradeUnitPanel(Clone)/levelText"));
+        Assert.Equal("Level 2", Play.Shown("UpgradeUnitPanel(Clone)/levelText"));
         Play.Tap("Confirm");
-        Assert.Equal(2, Tower.Saved("CreatureSaveCreature1AQuantity"));
-        Assert.Equal(0, Tower.Saved("CurrencySaveCreatureDrop1AQuantity"));
+        Assert.Equal(2, Play.Saved("CreatureSaveCreature1AQuantity"));
+        Assert.Equal(0, Play.Saved("CurrencySaveCreatureDrop1AQuantity"));
 
         // At the top level a confirmed upgrade spends nothing and the level stays.
         Tower.Restart("CurrencySaveCreatureDrop1AQuantity", "8");
         Play.Tap("Up");
         Play.Tap("UpgradeCreature");
         Play.Tap("Confirm");
-        Assert.Equal(2, Tower.Saved("CreatureSaveCreature1AQuantity"));
-        Assert.Equal(8, Tower.Saved("CurrencySaveCreatureDrop1AQuantity"));
+        Assert.Equal(2, Play.Saved("CreatureSaveCreature1AQuantity"));
+        Assert.Equal(8, Play.Saved("CurrencySaveCreatureDrop1AQuantity"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -152,27 +122,27 @@ public class CombatTests
         Play.Tap("Up");
         Play.Tap("Panel1/Select");
         Tower.Build("Panel3");
-        Assert.Equal(80, Tower.Saved("CurrencySaveDarkEnergyQuantity"));
+        Assert.Equal(80, Play.Saved("CurrencySaveDarkEnergyQuantity"));
         Tower.ToCombat();
 
         double health = Tower.Combat.combatPinata.GetHealth();
         double damage = Tower.Combat.activeSpells[0].GetSpellDamage(0);
         Assert.Equal(267, Math.Round(damage));
         Play.Tap("Spell1");
-        Assert.Equal("3s", Tower.Shown("Spell1/Cooldown/amountText"));
+        Assert.Equal("3s", Play.Shown("Spell1/Cooldown/amountText"));
         Assert.EndsWith("can't be pressed", Program.Tap("Spell1"));
         Play.Wait(1);
         Assert.Equal(health - damage, Tower.Combat.combatPinata.GetHealth(), 3);
-        Assert.Equal("2s", Tower.Shown("Spell1/Cooldown/amountText"));
-        Assert.Null(Tower.Shown("Spell2/Cooldown/amountText"));
+        Assert.Equal("2s", Play.Shown("Spell1/Cooldown/amountText"));
+        Assert.Null(Play.Shown("Spell2/Cooldown/amountText"));
         Assert.DoesNotContain("Spell2", Play.Screen());
 
         Play.Wait(2);
-        Assert.Null(Tower.Shown("Spell1/Cooldown/amountText"));
+        Assert.Null(Play.Shown("Spell1/Cooldown/amountText"));
         Play.Tap("Spell1");
         Play.Wait(1);
         Assert.Equal(health - 2 * damage, Tower.Combat.combatPinata.GetHealth(), 3);
-        Assert.Equal(2, Tower.Saved("AchievementAchievementSpellCasterProgress"));
+        Assert.Equal(2, Play.Saved("AchievementAchievementSpellCasterProgress"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -201,7 +171,7 @@ public class CombatTests
         Play.Tap("Spell3");
         Play.Wait(0.6);
         Assert.Equal(20 * 1.2, first.GetDamage(), 3);
-        Assert.EndsWith("s", Tower.Shown("Spell3/Cooldown/amountText"));
+        Assert.EndsWith("s", Play.Shown("Spell3/Cooldown/amountText"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -212,8 +182,8 @@ public class CombatTests
         PlayerPrefs.SetInt("BonuSaveSpell1Unlocked", 1);
         Tower.Restart("BonuSaveResearchAutoCastDarkPunchQuantity", "1");
         Play.Wait(9);
-        Assert.Equal(4, Tower.Saved("AchievementAchievementSpellCasterProgress"));
-        Assert.True(Tower.Saved("CurrencySaveSpell1TimeQuantity") <= 2.5);
+        Assert.Equal(4, Play.Saved("AchievementAchievementSpellCasterProgress"));
+        Assert.True(Play.Saved("CurrencySaveSpell1TimeQuantity") <= 2.5);
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -225,31 +195,31 @@ public class CombatTests
         Play.Tap("Up");
         Play.Tap("Panel1/Select");
         Tower.Build("Panel5");
-        Assert.Equal("Empty", Tower.Shown("Charge/barText"));
-        Assert.Equal("Gives electricity", Tower.Shown("Panel0/Electricity"));
+        Assert.Equal("Empty", Play.Shown("Charge/barText"));
+        Assert.Equal("Gives electricity", Play.Shown("Panel0/Electricity"));
         for (int i = 0; i < 7; i++)
         {
             Play.Tap("Tap");
         }
-        Assert.Equal("30/30", Tower.Shown("Charge/barText"));
+        Assert.Equal("30/30", Play.Shown("Charge/barText"));
         double health = Tower.Combat.combatPinata.GetHealth();
         Play.Wait(10);
-        Assert.Equal("27/30", Tower.Shown("Charge/barText"));
-        Assert.Equal("3", Tower.Shown("TopButtons/Panel/Electricity/amountText"));
+        Assert.Equal("27/30", Play.Shown("Charge/barText"));
+        Assert.Equal("3", Play.Shown("TopButtons/Panel/Electricity/amountText"));
         Assert.Equal(health - 3 * 0.2 * 267.03, Tower.Combat.combatPinata.GetHealth(), 1);
 
         Tower.Build("Panel5");
-        Assert.Equal("Gives nothing", Tower.Shown("Panel0/Nothing"));
+        Assert.Equal("Gives nothing", Play.Shown("Panel0/Nothing"));
         for (int i = 0; i < 6; i++)
         {
             Play.Tap("Tap");
         }
         health = Tower.Combat.combatPinata.GetHealth();
-        double electricity = Tower.Saved("CurrencySaveElectricityQuantity");
+        double electricity = Play.Saved("CurrencySaveElectricityQuantity");
         Play.Wait(10);
-        Assert.Equal("27/30", Tower.Shown("Charge/barText"));
+        Assert.Equal("27/30", Play.Shown("Charge/barText"));
         Assert.Equal(health - 3 * 0.2 * 267.03 - 3 * 0.5 * 267.03, Tower.Combat.combatPinata.GetHealth(), 1);
-        Assert.Equal(electricity + 3, Tower.Saved("CurrencySaveElectricityQuantity"));
+        Assert.Equal(electricity + 3, Play.Saved("CurrencySaveElectricityQuantity"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -261,14 +231,14 @@ public class CombatTests
         Tower.ToCombat();
         Play.Wait(20);
         PinataEntity pinata = Tower.Combat.combatPinata;
-        Assert.Equal(25, Tower.Saved("EntityPinataQuantity"));
-        Assert.Equal(1, Tower.Saved("CurrencySaveSoulsQuantity"));
-        Assert.Equal(26, Tower.Saved("AchievementAchievementChampionLevelsProgress"));
-        Assert.Equal("Stage 26", Tower.Shown("Stage/Level"));
-        Assert.Equal("2", Tower.Shown("Stage/Reward"));
+        Assert.Equal(25, Play.Saved("EntityPinataQuantity"));
+        Assert.Equal(1, Play.Saved("CurrencySaveSoulsQuantity"));
+        Assert.Equal(26, Play.Saved("AchievementAchievementChampionLevelsProgress"));
+        Assert.Equal("Stage 26", Play.Shown("Stage/Level"));
+        Assert.Equal("2", Play.Shown("Stage/Reward"));
         Assert.Equal(CurrencyID.Gems, pinata.GetCurrentReward());
         Assert.True(pinata.GetMaxHealth() > 24000);
-        Assert.Equal(pinata.GetHealth(), Tower.Saved("PinataCoreHealth"));
+        Assert.Equal(pinata.GetHealth(), Play.Saved("PinataCoreHealth"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 

@@ -54,14 +54,47 @@ public static class Play
         Save("CurrencySave" + currencyID + "Quantity", amount);
     }
 
+    public static double Saved(string key)
+    {
+        string value = PlayerPrefs.GetString(key);
+        return value.Length == 0 ? 0 : Convert.ToDouble(value);
+    }
+
     public static double Owned(CurrencyID currencyID)
     {
-        return GameManager.gameManager.currencyManager.FindCurrencyByID(currencyID).GetQuantity();
+        return Saved("CurrencySave" + currencyID + "Quantity");
     }
 
     public static string Screen()
     {
         return Program.Screen();
+    }
+
+    /// <summary>
+    /// The text the screen shows for the object whose path ends with the given parts, or null.
+    /// </summary>
+    public static string Shown(string pathEnd)
+    {
+        foreach (string line in Screen().Split('\n'))
+        {
+            int colon = line.IndexOf(": ");
+            if (colon > 0 && line.Substring(0, colon).EndsWith("/" + pathEnd))
+            {
+                return line.Substring(colon + 2).TrimEnd('\r');
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Taps through whatever tutorial is showing.
+    /// </summary>
+    public static void SkipTutorial()
+    {
+        for (int i = 0; i < 5 && Program.Tap("Next").StartsWith("tapped"); i++)
+        {
+            Engine.Frame();
+        }
     }
 
     public static void Tap(string name)

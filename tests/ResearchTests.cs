@@ -15,24 +15,24 @@ public class ResearchTests
         Tower.WithOrcPit();
         Tower.Restart("CurrencySaveDarkEnergyQuantity", "100");
         Tower.Build("Panel4");
-        Assert.Equal("0/20", Tower.Shown("Charge/barText"));
+        Assert.Equal("0/20", Play.Shown("Charge/barText"));
         for (int i = 0; i < 4; i++)
         {
             Play.Tap("Tap");
         }
-        Assert.Equal("20/20", Tower.Shown("Charge/barText"));
-        Assert.Equal("+0%", Tower.Shown("Panel0/mainDesc"));
+        Assert.Equal("20/20", Play.Shown("Charge/barText"));
+        Assert.Equal("+0%", Play.Shown("Panel0/mainDesc"));
         Play.Tap("Tap");
-        Assert.Equal("60/100", Tower.Shown("Charge/barText"));
-        Assert.Equal("+10%", Tower.Shown("Panel0/mainDesc"));
-        Assert.Equal(1, Tower.Saved("BonuSaveResearchCreatureGeneratorQuantity"));
+        Assert.Equal("60/100", Play.Shown("Charge/barText"));
+        Assert.Equal("+10%", Play.Shown("Panel0/mainDesc"));
+        Assert.Equal(1, Play.Saved("BonuSaveResearchCreatureGeneratorQuantity"));
         Assert.Equal(4 * 0.9f, Floor(EntityID.FloorOrcsProducer1).GetSpawnTime());
 
         Play.Wait(30);
-        Assert.Equal("30/100", Tower.Shown("Charge/barText"));
+        Assert.Equal("30/100", Play.Shown("Charge/barText"));
         Play.Wait(31);
-        Assert.Equal("19/20", Tower.Shown("Charge/barText"));
-        Assert.Equal("+0%", Tower.Shown("Panel0/mainDesc"));
+        Assert.Equal("19/20", Play.Shown("Charge/barText"));
+        Assert.Equal("+0%", Play.Shown("Panel0/mainDesc"));
         Assert.Equal(4f, Floor(EntityID.FloorOrcsProducer1).GetSpawnTime());
         Assert.Equal(0, Engine.exceptionCount);
     }
@@ -49,7 +49,7 @@ public class ResearchTests
         }
         // 100 s away: 60 s drain the level away, the refill of 20 drains too.
         Tower.Restart("OfflineTime", DateTime.Now.AddSeconds(-100).ToBinary().ToString());
-        Assert.Equal(0, Tower.Saved("BonuSaveResearchCreatureGeneratorQuantity"));
+        Assert.Equal(0, Play.Saved("BonuSaveResearchCreatureGeneratorQuantity"));
         Assert.Equal(0, PlayerPrefs.GetInt("FloorSaveFloorCreatureGenerator1BonusProgress"));
         Assert.Equal(0, Engine.exceptionCount);
     }
@@ -62,29 +62,29 @@ public class ResearchTests
         Tower.Build("Panel0");
         Assert.Equal(5f, Floor(EntityID.FloorMine1).GetSpawnTime());
         Tower.Build("Panel1");
-        Assert.Equal("Mine Speed", Tower.Shown("Panel1/mainName"));
-        Assert.Equal("Level 1", Tower.Shown("Panel1/levelText"));
-        double ore = Tower.Saved("CurrencySaveFloorDropMineAQuantity");
+        Assert.Equal("Mine Speed", Play.Shown("Panel1/mainName"));
+        Assert.Equal("Level 1", Play.Shown("Panel1/levelText"));
+        double ore = Play.Saved("CurrencySaveFloorDropMineAQuantity");
         Play.Tap("Panel1/Research");
         Play.Tap("Confirm");
-        Assert.Equal("Level 2", Tower.Shown("Panel1/levelText"));
-        Assert.Equal("Mine speed +50%", Tower.Shown("Panel1/mainDesc"));
-        Assert.Equal("Mine speed +25%", Tower.Shown("Panel1/secondaryText"));
-        Assert.Equal(ore - 5, Tower.Saved("CurrencySaveFloorDropMineAQuantity"));
+        Assert.Equal("Level 2", Play.Shown("Panel1/levelText"));
+        Assert.Equal("Mine speed +50%", Play.Shown("Panel1/mainDesc"));
+        Assert.Equal("Mine speed +25%", Play.Shown("Panel1/secondaryText"));
+        Assert.Equal(ore - 5, Play.Saved("CurrencySaveFloorDropMineAQuantity"));
         Assert.Equal(4f, Floor(EntityID.FloorMine1).GetSpawnTime());
 
         Play.Tap("Panel1/Research");
         Play.Tap("Confirm");
         Assert.Equal(5f / 1.5f, Floor(EntityID.FloorMine1).GetSpawnTime());
-        Assert.Equal("Maxed", Tower.Shown("Panel1/Cost/freeText"));
-        ore = Tower.Saved("CurrencySaveFloorDropMineAQuantity");
+        Assert.Equal("Maxed", Play.Shown("Panel1/Cost/freeText"));
+        ore = Play.Saved("CurrencySaveFloorDropMineAQuantity");
         Play.Tap("Panel1/Research");
         Play.Tap("Confirm");
-        Assert.Equal(2, Tower.Saved("BonuSaveResearchMineProductionQuantity"));
-        Assert.Equal(ore, Tower.Saved("CurrencySaveFloorDropMineAQuantity"));
+        Assert.Equal(2, Play.Saved("BonuSaveResearchMineProductionQuantity"));
+        Assert.Equal(ore, Play.Saved("CurrencySaveFloorDropMineAQuantity"));
 
         Play.Tap("Down");
-        Assert.EndsWith("/3", Tower.Shown("Panel1/Progress/barText"));
+        Assert.EndsWith("/3", Play.Shown("Panel1/Progress/barText"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -93,20 +93,20 @@ public class ResearchTests
     {
         Tower.WithOrcPit();
         Tower.Restart("CurrencySaveSoulsQuantity", "50", "CurrencySavePrestigeQuantity", "1");
-        Tower.SkipTutorial();
+        Play.SkipTutorial();
         Play.Tap("OpenSoulShop");
-        Assert.Equal("All damage +10%", Tower.Shown("Chant1/Learn/mainDesc"));
+        Assert.Equal("All damage +10%", Play.Shown("Chant1/Learn/mainDesc"));
         Play.Tap("Chant1/Learn/Learn");
         Play.Tap("Confirm");
-        Assert.Equal(45, Tower.Saved("CurrencySaveSoulsQuantity"));
-        Assert.Equal("5", Tower.Shown("Chant1/secondaryText"));
-        Assert.Equal("All damage +20%", Tower.Shown("Chant1/Learn/mainDesc"));
-        Assert.Equal("2", Tower.Shown("Chant1/Learn/levelText"));
+        Assert.Equal(45, Play.Saved("CurrencySaveSoulsQuantity"));
+        Assert.Equal("5", Play.Shown("Chant1/secondaryText"));
+        Assert.Equal("All damage +20%", Play.Shown("Chant1/Learn/mainDesc"));
+        Assert.Equal("2", Play.Shown("Chant1/Learn/levelText"));
 
         Play.Tap("Back");
         Play.Tap("Up");
         Play.Tap("UpgradeCreature");
-        Assert.Equal("22 >> 33", Tower.Shown("damageText"));
+        Assert.Equal("22 >> 33", Play.Shown("damageText"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -129,20 +129,20 @@ public class ResearchTests
         Tower.Restart("CurrencySaveGemsQuantity", "15");
         Play.Tap("GemShop");
         Play.Tap("SkinsTab");
-        Assert.Equal("Warpaint Grunt", Tower.Shown("Creature1A_skinRewardPanel(Clone)/mainName"));
+        Assert.Equal("Warpaint Grunt", Play.Shown("Creature1A_skinRewardPanel(Clone)/mainName"));
         Play.Tap("Skins/Buy");
-        Assert.Equal(15, Tower.Saved("CurrencySaveGemsQuantity"));
-        Assert.Null(Tower.Shown("Equip/State"));
+        Assert.Equal(15, Play.Saved("CurrencySaveGemsQuantity"));
+        Assert.Null(Play.Shown("Equip/State"));
 
         Tower.Restart("CurrencySaveGemsQuantity", "50");
         Play.Tap("GemShop");
         Play.Tap("SkinsTab");
         Play.Tap("Skins/Buy");
-        Assert.Equal(30, Tower.Saved("CurrencySaveGemsQuantity"));
-        Assert.Equal("Active", Tower.Shown("Equip/State"));
+        Assert.Equal(30, Play.Saved("CurrencySaveGemsQuantity"));
+        Assert.Equal("Active", Play.Shown("Equip/State"));
         Assert.Equal(1, PlayerPrefs.GetInt("EntityCreature1A_skinEquipped"));
         Play.Tap("Equip");
-        Assert.Equal("Inactive", Tower.Shown("Equip/State"));
+        Assert.Equal("Inactive", Play.Shown("Equip/State"));
         Assert.Equal(0, PlayerPrefs.GetInt("EntityCreature1A_skinEquipped"));
         Assert.DoesNotContain("Skins/Content/List/Creature1A_skinRewardPanel(Clone)/Buy]", Play.Screen());
         Assert.Equal(0, Engine.exceptionCount);

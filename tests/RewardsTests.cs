@@ -31,22 +31,6 @@ public class RewardsTests
         Play.Tap("Confirm");
     }
 
-    static double Saved(string key)
-    {
-        string value = PlayerPrefs.GetString(key);
-        return value == "" ? 0 : double.Parse(value);
-    }
-
-    static double Owned(CurrencyID currencyID)
-    {
-        return Saved("CurrencySave" + currencyID + "Quantity");
-    }
-
-    static void Give(CurrencyID currencyID, double amount)
-    {
-        PlayerPrefs.SetString("CurrencySave" + currencyID + "Quantity", amount.ToString());
-    }
-
     /// <summary>
     /// Sets a saved clock time the given hours back, in the form the game saved it.
     /// </summary>
@@ -89,7 +73,7 @@ public class RewardsTests
         Assert.Contains("Panel0/Progress/barText: 1/3", screen);
         Assert.Contains("Panel0/Reward/Currency1/amountText: 10", screen);
         Assert.Contains("Complete: 2.94%", screen);
-        Assert.Equal(5, Owned(CurrencyID.Gems));
+        Assert.Equal(5, Play.Owned(CurrencyID.Gems));
         Refused("Panel0/Claim");
         Assert.Equal(0, Engine.exceptionCount);
     }
@@ -108,7 +92,7 @@ public class RewardsTests
         Play.Tap("Confirm");
         Assert.Contains("Panel0/Claimed: Claimed", Play.Screen());
         Refused("Panel0/Claim");
-        Assert.Equal(1, Owned(CurrencyID.GambleToken));
+        Assert.Equal(1, Play.Owned(CurrencyID.GambleToken));
 
         HoursAgo("DailyRewardDate", 25);
         Play.Start();
@@ -116,8 +100,8 @@ public class RewardsTests
         Assert.Contains("Panel/Day: Day 2", Play.Screen());
         Play.Tap("Panel1/Claim");
         Play.Tap("Confirm");
-        Assert.Equal(50, Owned(CurrencyID.DarkEnergy));
-        Assert.Equal(2, Owned(CurrencyID.DaysClaimed));
+        Assert.Equal(50, Play.Owned(CurrencyID.DarkEnergy));
+        Assert.Equal(2, Play.Owned(CurrencyID.DaysClaimed));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -125,23 +109,23 @@ public class RewardsTests
     public void AWheelSpinSpendsItsTokenAndGivesTheSectorsReward()
     {
         NewPlayer();
-        Give(CurrencyID.GambleToken, 1);
+        Play.Give(CurrencyID.GambleToken, 1);
         Play.Start();
         Play.Tap("Wheel");
         Assert.Contains("Cost/Currency1/amountText: 1/1", Play.Screen());
         Play.Tap("Spin");
-        Assert.Equal(0, Owned(CurrencyID.GambleToken));
+        Assert.Equal(0, Play.Owned(CurrencyID.GambleToken));
         Refused("Spin");
         Assert.DoesNotContain("[Main/UI/Back]", Play.Screen());
 
         Play.Wait(12);
         Assert.Contains("You got", Play.Screen());
-        double won = Owned(CurrencyID.Gems) + Owned(CurrencyID.DarkEnergy) + Owned(CurrencyID.GambleToken) + Owned(CurrencyID.Souls);
+        double won = Play.Owned(CurrencyID.Gems) + Play.Owned(CurrencyID.DarkEnergy) + Play.Owned(CurrencyID.GambleToken) + Play.Owned(CurrencyID.Souls);
         Assert.Contains(won, new double[] { 5, 50, 1, 20, 200 });
-        Assert.Equal(1, Saved("AchievementAchievementWheelSpinnedProgress"));
+        Assert.Equal(1, Play.Saved("AchievementAchievementWheelSpinnedProgress"));
         Play.Tap("Confirm");
         Assert.Contains("[Main/UI/Back]", Play.Screen());
-        if (Owned(CurrencyID.GambleToken) == 0)
+        if (Play.Owned(CurrencyID.GambleToken) == 0)
         {
             Refused("Spin");
         }
@@ -163,9 +147,9 @@ public class RewardsTests
         double earned = Game.currencyManager.FindCurrencyByID(CurrencyID.DarkEnergy).GetOfflineAmount();
         Assert.True(earned > 0);
 
-        double before = Owned(CurrencyID.DarkEnergy);
+        double before = Play.Owned(CurrencyID.DarkEnergy);
         Play.Tap("Double");
-        Assert.Equal(before + earned, Owned(CurrencyID.DarkEnergy));
+        Assert.Equal(before + earned, Play.Owned(CurrencyID.DarkEnergy));
         Assert.Contains("You have already doubled your rewards once today.", Play.Screen());
         Refused("Double");
 
@@ -185,14 +169,14 @@ public class RewardsTests
         NewPlayer();
         BuildOrcPit();
         Play.Wait(30);
-        double before = Owned(CurrencyID.DarkEnergy);
+        double before = Play.Owned(CurrencyID.DarkEnergy);
         FloorReinforcementEntity port = (FloorReinforcementEntity)Array.Find(Game.towerManager.allFloorEntities, floor => floor is FloorReinforcementEntity);
         port.dropShipAdvertRewards[1].PurchaseOrUnlockEntity();
         string screen = Play.Screen();
         Assert.Contains("Time warp!", screen);
         Assert.DoesNotContain("While you were away", screen);
         Assert.Contains("mainName: Dark Energy", screen);
-        Assert.True(Owned(CurrencyID.DarkEnergy) > before);
+        Assert.True(Play.Owned(CurrencyID.DarkEnergy) > before);
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -221,9 +205,9 @@ public class RewardsTests
     public void TheWalletListsOwnedCurrenciesByCategoryAndLeadsToTheShop()
     {
         NewPlayer();
-        Give(CurrencyID.Gems, 7);
-        Give(CurrencyID.CreatureDrop1A, 3);
-        Give(CurrencyID.FloorDropMineA, 4);
+        Play.Give(CurrencyID.Gems, 7);
+        Play.Give(CurrencyID.CreatureDrop1A, 3);
+        Play.Give(CurrencyID.FloorDropMineA, 4);
         Play.Start();
         Play.Tap("Inventory");
         string screen = Play.Screen();
@@ -280,14 +264,14 @@ public class RewardsTests
         AchievementManager achievements = Game.achievementManager;
         achievements.IncreaseAchievementValue(EntityID.AchievementWheelSpinned, 1);
         achievements.IncreaseAchievementValue(EntityID.AchievementWheelSpinned, 1);
-        Assert.Equal(2, Saved("AchievementAchievementWheelSpinnedProgress"));
+        Assert.Equal(2, Play.Saved("AchievementAchievementWheelSpinnedProgress"));
         achievements.IncreaseAchievementValue(EntityID.AchievementFloorsUnlocked, 1);
-        Assert.Equal(1, Saved("AchievementAchievementFloorsUnlockedProgress"));
+        Assert.Equal(1, Play.Saved("AchievementAchievementFloorsUnlockedProgress"));
 
         Currency souls = Game.currencyManager.FindCurrencyByID(CurrencyID.Souls);
         souls.SetQuantity(1000);
         souls.SetQuantity(20);
-        Assert.Equal(1000, Saved("AchievementAchievementSoulsOwnedProgress"));
+        Assert.Equal(1000, Play.Saved("AchievementAchievementSoulsOwnedProgress"));
         Assert.Equal(3, achievements.numberOfUnclaimedAchievements);
 
         Play.Tap("Achievements");
@@ -300,7 +284,7 @@ public class RewardsTests
         Assert.Contains("Panel8/Progress/barText: Complete", screen);
         Assert.Contains("Panel8/mainDesc: This achievement has been completed.", screen);
         Assert.DoesNotContain("Panel8/Claim", screen);
-        Assert.Equal(35, Owned(CurrencyID.Gems));
+        Assert.Equal(35, Play.Owned(CurrencyID.Gems));
         Assert.Equal(2, achievements.numberOfUnclaimedAchievements);
         Assert.Equal(0, Engine.exceptionCount);
     }
@@ -313,8 +297,8 @@ public class RewardsTests
         Play.Tap("Panel0/Claim");
         HoursAgo("DailyRewardDate", 49);
         Play.Start();
-        Assert.Equal(1, Owned(CurrencyID.Days));
-        Assert.Equal(0, Owned(CurrencyID.DaysClaimed));
+        Assert.Equal(1, Play.Owned(CurrencyID.Days));
+        Assert.Equal(0, Play.Owned(CurrencyID.DaysClaimed));
 
         // Unclaimed for a day: the streak restarts from now, so claiming day 1 does not bring day 2.
         HoursAgo("DailyRewardDate", 25);
@@ -322,14 +306,14 @@ public class RewardsTests
         Play.Tap("DailyRewards");
         Play.Tap("Panel0/Claim");
         Play.Start();
-        Assert.Equal(1, Owned(CurrencyID.Days));
+        Assert.Equal(1, Play.Owned(CurrencyID.Days));
 
-        Give(CurrencyID.Days, 15);
-        Give(CurrencyID.DaysClaimed, 15);
+        Play.Give(CurrencyID.Days, 15);
+        Play.Give(CurrencyID.DaysClaimed, 15);
         HoursAgo("DailyRewardDate", 25);
         Play.Start();
-        Assert.Equal(1, Owned(CurrencyID.Days));
-        Assert.Equal(0, Owned(CurrencyID.DaysClaimed));
+        Assert.Equal(1, Play.Owned(CurrencyID.Days));
+        Assert.Equal(0, Play.Owned(CurrencyID.DaysClaimed));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -344,10 +328,10 @@ public class RewardsTests
         HoursAgo("DailyRewardDate", 25);
         HoursAgo("OfflineTime", 25);
         Play.Start();
-        Assert.Equal(2, Owned(CurrencyID.Days));
+        Assert.Equal(2, Play.Owned(CurrencyID.Days));
         Assert.Contains("You can double your offline rewards once each day.", Play.Screen());
         Play.Tap("Double");
-        Assert.Equal(1, Saved("EntityDoubleOfflineRewardsQuantity"));
+        Assert.Equal(1, Play.Saved("EntityDoubleOfflineRewardsQuantity"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -366,10 +350,10 @@ public class RewardsTests
         Assert.Equal(fourHours, Game.currencyManager.FindCurrencyByID(CurrencyID.DarkEnergy).GetOfflineAmount());
 
         HoursAgo("OfflineTime", 0.01);
-        double before = Owned(CurrencyID.DarkEnergy);
+        double before = Play.Owned(CurrencyID.DarkEnergy);
         Play.Start();
         Assert.DoesNotContain("While you were away", Play.Screen());
-        Assert.Equal(before, Owned(CurrencyID.DarkEnergy));
+        Assert.Equal(before, Play.Owned(CurrencyID.DarkEnergy));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -377,7 +361,7 @@ public class RewardsTests
     public void TheWheelLandsOnlyOnSectorsWithWeight()
     {
         NewPlayer();
-        Give(CurrencyID.GambleToken, 2);
+        Play.Give(CurrencyID.GambleToken, 2);
         Play.Start();
         FortuneWheelSector[] sectors = Game.fortuneWheelManager.Sectors;
         CurrencyID[] winners = { CurrencyID.DarkEnergy, CurrencyID.Souls };
@@ -392,9 +376,9 @@ public class RewardsTests
             Play.Tap("Spin");
             Play.Wait(12);
             Play.Tap("Confirm");
-            Assert.Equal(amounts[spin], Owned(winners[spin]));
+            Assert.Equal(amounts[spin], Play.Owned(winners[spin]));
         }
-        Assert.Equal(0, Owned(CurrencyID.Gems));
+        Assert.Equal(0, Play.Owned(CurrencyID.Gems));
         Assert.Equal(0, Engine.exceptionCount);
     }
 

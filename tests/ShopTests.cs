@@ -48,12 +48,6 @@ public class ShopTests
         return log.ToString();
     }
 
-    static double Saved(string key)
-    {
-        string value = PlayerPrefs.GetString(key);
-        return value == "" ? 0 : Convert.ToDouble(value);
-    }
-
     /// <summary>
     /// The store approves the purchase as if paid: only a test may do this.
     /// </summary>
@@ -61,12 +55,6 @@ public class ShopTests
     {
         UnityPurchasing.ApprovePurchaseForTest(productId);
         Engine.Frame();
-    }
-
-    static string Text(string path)
-    {
-        Match match = Regex.Match(Play.Screen(), Regex.Escape(path) + ": (.*)");
-        return match.Success ? match.Groups[1].Value.Trim() : null;
     }
 
     /// <summary>
@@ -98,17 +86,17 @@ public class ShopTests
 
         string log = Logged(() => Play.Tap("GemPackPanel/Buy"));
         Assert.Contains("OnPurchaseFailed: FAIL. Product: 'gems_100', PurchaseFailureReason: PaymentDeclined", log);
-        Assert.Equal(0, Saved("CurrencySaveGemsQuantity"));
-        Assert.Equal("0", Text("TopBar/Gems/amountText"));
+        Assert.Equal(0, Play.Saved("CurrencySaveGemsQuantity"));
+        Assert.Equal("0", Play.Shown("TopBar/Gems/amountText"));
 
         Approve("gems_100");
         Assert.Contains("Instruction/Text: You got", Play.Screen());
-        Assert.Equal("100", Text("GrantedRewardPanel(Clone)/currencyText"));
+        Assert.Equal("100", Play.Shown("GrantedRewardPanel(Clone)/currencyText"));
         Play.Tap("Confirm");
         // A consumable never counts as bought: it is offered and granted again.
         Assert.Contains("GemPackPanel(Clone)/Buy]", Play.Screen());
         Approve("gems_100");
-        Assert.Equal(200, Saved("CurrencySaveGemsQuantity"));
+        Assert.Equal(200, Play.Saved("CurrencySaveGemsQuantity"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -117,19 +105,19 @@ public class ShopTests
     {
         NewGame(0);
         Play.Tap("Advert");
-        Assert.Equal("---", Text("Advert/Panel/ProductionBoost/amountText"));
+        Assert.Equal("---", Play.Shown("Advert/Panel/ProductionBoost/amountText"));
         string log = Logged(() => Play.Tap("Watch"));
         Assert.Contains("Advert shown: rewardedVideo", log);
-        Assert.Equal("Boost 1 active", Text("Tier1/Check"));
-        Assert.Equal("Next: boost 2", Text("Tier2/Next"));
-        Assert.Equal("1h", Text("Advert/Panel/ProductionBoost/amountText"));
-        Assert.Equal(1, Saved("BonuSaveResearchAdBoost1Quantity"));
+        Assert.Equal("Boost 1 active", Play.Shown("Tier1/Check"));
+        Assert.Equal("Next: boost 2", Play.Shown("Tier2/Next"));
+        Assert.Equal("1h", Play.Shown("Advert/Panel/ProductionBoost/amountText"));
+        Assert.Equal(1, Play.Saved("BonuSaveResearchAdBoost1Quantity"));
 
         Play.Wait(10);
-        Assert.Equal("59m50s", Text("Advert/Panel/ProductionBoost/amountText"));
+        Assert.Equal("59m50s", Play.Shown("Advert/Panel/ProductionBoost/amountText"));
         Play.Tap("Watch");
-        Assert.Equal("Boost 2 active", Text("Tier2/Check"));
-        Assert.Equal("2h", Text("Advert/Panel/ProductionBoost/amountText"));
+        Assert.Equal("Boost 2 active", Play.Shown("Tier2/Check"));
+        Assert.Equal("2h", Play.Shown("Advert/Panel/ProductionBoost/amountText"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -138,30 +126,30 @@ public class ShopTests
     {
         NewGame(100);
         BuildPortAndOpenIt();
-        Assert.Equal("Arriving in...", Text("Reinforcements/Panel/Status"));
+        Assert.Equal("Arriving in...", Play.Shown("Reinforcements/Panel/Status"));
         Assert.DoesNotContain("Panel/Claim]", Play.Screen());
 
         Play.Wait(60);
-        Assert.Equal("Leaving in...", Text("Reinforcements/Panel/Status"));
+        Assert.Equal("Leaving in...", Play.Shown("Reinforcements/Panel/Status"));
         RewardEntity reward = GameManager.gameManager.towerManager.GetFloorReinforcementEntity().activeAdReward;
         string log = Logged(() => Play.Tap("Claim"));
         Assert.Contains("Advert shown: rewardedVideo", log);
         if (reward is RewardCurrencyEntity)
         {
-            Assert.Equal("5", Text("GrantedRewardPanel(Clone)/currencyText"));
-            Assert.Equal(5, Saved("CurrencySaveGemsQuantity"));
+            Assert.Equal("5", Play.Shown("GrantedRewardPanel(Clone)/currencyText"));
+            Assert.Equal(5, Play.Saved("CurrencySaveGemsQuantity"));
             Play.Tap("Confirm");
         }
         else
         {
-            Assert.Equal("Time warp!", Text("Offline/Panel/TimeWarp"));
+            Assert.Equal("Time warp!", Play.Shown("Offline/Panel/TimeWarp"));
             Play.Tap("Back");
         }
-        Assert.Equal("Just left...", Text("Reinforcements/Panel/Status"));
-        Assert.Equal("???", Text("Timer/TimeLeft"));
+        Assert.Equal("Just left...", Play.Shown("Reinforcements/Panel/Status"));
+        Assert.Equal("???", Play.Shown("Timer/TimeLeft"));
 
         Play.Wait(10);
-        Assert.Equal("Arriving in...", Text("Reinforcements/Panel/Status"));
+        Assert.Equal("Arriving in...", Play.Shown("Reinforcements/Panel/Status"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -179,10 +167,10 @@ public class ShopTests
         string shop = Play.Screen();
         Assert.DoesNotContain("Already bought", shop);
         Assert.Contains("SuperGeneratorBundlePanel(Clone)/Buy]", shop);
-        Assert.Equal(0, Saved("CurrencySaveGemsQuantity"));
-        Assert.Equal(0, Saved("FloorSaveFloorSuperGenerator1Quantity"));
-        Assert.Equal(0, Saved("FloorSaveFloorTesla1Quantity"));
-        Assert.Equal(0, Saved("BonuSaveResearchRemoveAdsQuantity"));
+        Assert.Equal(0, Play.Saved("CurrencySaveGemsQuantity"));
+        Assert.Equal(0, Play.Saved("FloorSaveFloorSuperGenerator1Quantity"));
+        Assert.Equal(0, Play.Saved("FloorSaveFloorTesla1Quantity"));
+        Assert.Equal(0, Play.Saved("BonuSaveResearchRemoveAdsQuantity"));
 
         Play.Tap("Back");
         Play.Tap("Options");
@@ -199,16 +187,16 @@ public class ShopTests
         Play.Tap("GemShop");
         Play.Tap("BundlesTab");
         Approve("bundle_super_generator");
-        Assert.Equal("Thank you!", Text("Instruction/Text"));
-        Assert.Equal(200, Saved("CurrencySaveGemsQuantity"));
-        Assert.Equal(1, Saved("FloorSaveFloorSuperGenerator1Quantity"));
+        Assert.Equal("Thank you!", Play.Shown("Instruction/Text"));
+        Assert.Equal(200, Play.Saved("CurrencySaveGemsQuantity"));
+        Assert.Equal(1, Play.Saved("FloorSaveFloorSuperGenerator1Quantity"));
         Play.Tap("Confirm");
-        Assert.Equal("Already bought", Text("SuperGeneratorBundlePanel(Clone)/Bought"));
+        Assert.Equal("Already bought", Play.Shown("SuperGeneratorBundlePanel(Clone)/Bought"));
         Assert.DoesNotContain("SuperGeneratorBundlePanel(Clone)/Buy]", Play.Screen());
 
         Approve("bundle_super_generator");
-        Assert.Equal(200, Saved("CurrencySaveGemsQuantity"));
-        Assert.Equal(1, Saved("FloorSaveFloorSuperGenerator1Quantity"));
+        Assert.Equal(200, Play.Saved("CurrencySaveGemsQuantity"));
+        Assert.Equal(1, Play.Saved("FloorSaveFloorSuperGenerator1Quantity"));
 
         // Removed ads: the boost is granted without an advert and the notice is gone.
         Play.Tap("Back");
@@ -216,13 +204,13 @@ public class ShopTests
         Assert.DoesNotContain("AdNotice", Play.Screen());
         string log = Logged(() => Play.Tap("Watch"));
         Assert.DoesNotContain("Advert shown", log);
-        Assert.Equal("1h", Text("Advert/Panel/ProductionBoost/amountText"));
+        Assert.Equal("1h", Play.Shown("Advert/Panel/ProductionBoost/amountText"));
 
         StartWithStore();
         Play.Wait(1);
         Play.Tap("GemShop");
         Play.Tap("BundlesTab");
-        Assert.Equal("Already bought", Text("SuperGeneratorBundlePanel(Clone)/Bought"));
+        Assert.Equal("Already bought", Play.Shown("SuperGeneratorBundlePanel(Clone)/Bought"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -233,14 +221,14 @@ public class ShopTests
         Play.Tap("GemShop");
         Play.Tap("BundlesTab");
         Approve("bundle_tesla");
-        Assert.Equal(1, Saved("FloorSaveFloorTesla1Quantity"));
-        Assert.Equal(1, Saved("BonuSaveResearchAutoCastDarkPunchQuantity"));
+        Assert.Equal(1, Play.Saved("FloorSaveFloorTesla1Quantity"));
+        Assert.Equal(1, Play.Saved("BonuSaveResearchAutoCastDarkPunchQuantity"));
 
         // An apocalypse clears the tesla floor; the bundle puts it back once the store is ready.
         PlayerPrefs.SetString("FloorSaveFloorTesla1Quantity", "0");
         StartWithStore();
         Play.Wait(1);
-        Assert.Equal(1, Saved("FloorSaveFloorTesla1Quantity"));
+        Assert.Equal(1, Play.Saved("FloorSaveFloorTesla1Quantity"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -252,20 +240,20 @@ public class ShopTests
         Play.Tap("Watch");
         Play.Tap("Watch");
         Play.Tap("Watch");
-        Assert.Equal("Boost 3 active", Text("Tier3/Check"));
-        Assert.Equal("Watch an Ad to set your remaining time to 4h...", Text("Advert/Panel/maxedText"));
+        Assert.Equal("Boost 3 active", Play.Shown("Tier3/Check"));
+        Assert.Equal("Watch an Ad to set your remaining time to 4h...", Play.Shown("Advert/Panel/maxedText"));
         Play.Tap("Watch");
-        Assert.Equal("4h", Text("Advert/Panel/ProductionBoost/amountText"));
+        Assert.Equal("4h", Play.Shown("Advert/Panel/ProductionBoost/amountText"));
         Assert.Equal(1.5, GameManager.gameManager.bonusManager.GetBonusAmount(BonusID.BonusAllProducerSpeed), 3);
 
         Play.Wait(4 * 3600 + 60);
-        Assert.Equal(0, Saved("BonuSaveResearchAdBoost1Quantity"));
-        Assert.Equal(0, Saved("BonuSaveResearchAdBoost2Quantity"));
-        Assert.Equal(0, Saved("BonuSaveResearchAdBoost3Quantity"));
+        Assert.Equal(0, Play.Saved("BonuSaveResearchAdBoost1Quantity"));
+        Assert.Equal(0, Play.Saved("BonuSaveResearchAdBoost2Quantity"));
+        Assert.Equal(0, Play.Saved("BonuSaveResearchAdBoost3Quantity"));
         Assert.Equal(0, GameManager.gameManager.bonusManager.GetBonusAmount(BonusID.BonusAllProducerSpeed));
         Play.Tap("Back");
         Play.Tap("Advert");
-        Assert.Equal("Next: boost 1", Text("Tier1/Next"));
+        Assert.Equal("Next: boost 1", Play.Shown("Tier1/Next"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -275,19 +263,19 @@ public class ShopTests
         NewGame(100);
         BuildPortAndOpenIt();
         Play.Wait(50);
-        Assert.Equal("Leaving in...", Text("Reinforcements/Panel/Status"));
-        Play.Wait(int.Parse(Text("Timer/TimeLeft").TrimEnd('s')) + 1);
-        Assert.Equal("Just left...", Text("Reinforcements/Panel/Status"));
-        Assert.Equal(0, Saved("CurrencySaveGemsQuantity"));
+        Assert.Equal("Leaving in...", Play.Shown("Reinforcements/Panel/Status"));
+        Play.Wait(int.Parse(Play.Shown("Timer/TimeLeft").TrimEnd('s')) + 1);
+        Assert.Equal("Just left...", Play.Shown("Reinforcements/Panel/Status"));
+        Assert.Equal(0, Play.Saved("CurrencySaveGemsQuantity"));
 
         Play.Wait(100);
-        double left = Saved("CurrencySaveDropShipTimeQuantity");
+        double left = Play.Saved("CurrencySaveDropShipTimeQuantity");
         Assert.InRange(left, 190, 210);
         Play.Start();
         Play.Wait(1);
         Play.Tap("Reinforcements");
-        Assert.Equal("Arriving in...", Text("Reinforcements/Panel/Status"));
-        Assert.InRange(Saved("CurrencySaveDropShipTimeQuantity"), left - 3, left);
+        Assert.Equal("Arriving in...", Play.Shown("Reinforcements/Panel/Status"));
+        Assert.InRange(Play.Saved("CurrencySaveDropShipTimeQuantity"), left - 3, left);
         Assert.Equal(0, Engine.exceptionCount);
     }
 }
