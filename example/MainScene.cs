@@ -245,9 +245,9 @@ public static class MainScene
         return requirement;
     }
 
-    static CurrencyRequirement Price(GameObject owner, CurrencyID currencyID, double amount)
+    static T Price<T>(GameObject owner, CurrencyID currencyID, double amount) where T : CurrencyRequirement
     {
-        CurrencyRequirement requirement = owner.AddComponent<CurrencyRequirement>();
+        T requirement = owner.AddComponent<T>();
         requirement.currencyRequirements = new CurrencyRequirementObject[] { new CurrencyRequirementObject() };
         requirement.currencyRequirements[0].currencyType = new CurrencyID[] { currencyID };
         requirement.currencyRequirements[0].currencyAmount = new double[] { amount };
@@ -1036,7 +1036,7 @@ public static class MainScene
     {
         FortuneWheelManager wheel = game.fortuneWheelManager;
         UIWheelOfFortune wheelUI = Ui<UIWheelOfFortune>("Wheel", uiRoot, UIID.UIWheelOfFortune, OnBackButtonPress.ClosePanel);
-        wheel.requirement = Price(wheel.gameObject, CurrencyID.GambleToken, 1);
+        wheel.requirement = Price<CurrencyRequirement>(wheel.gameObject, CurrencyID.GambleToken, 1);
         wheelUI.requirement = (CurrencyRequirement)wheel.requirement;
         wheelUI.costBundleDisplay = Bundle<CostBundleDisplay, CostDisplay>("Cost", wheelUI.mainPanel, 1);
         wheelUI.spinButton = GameBtn("Spin", wheelUI.mainPanel, wheel.TurnWheelButtonClick);
@@ -1291,11 +1291,8 @@ public static class MainScene
         reward.gameEntity = skin;
         reward.entityName = entityName;
         reward.entityDesc = entityDesc;
-        Cost(reward).linkedEntity = skin;
-        CurrencyRequirementObject price = new CurrencyRequirementObject();
-        price.currencyType = new CurrencyID[] { CurrencyID.Gems };
-        price.currencyAmount = new double[] { gems };
-        reward.purchaseRequirement.currencyRequirements = new CurrencyRequirementObject[] { price };
+        reward.purchaseRequirement = Price<PurchaseRequirement>(reward.gameObject, CurrencyID.Gems, gems);
+        reward.purchaseRequirement.linkedEntity = skin;
         return reward;
     }
 
