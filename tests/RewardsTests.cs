@@ -22,16 +22,6 @@ public class RewardsTests
     }
 
     /// <summary>
-    /// The Orc Pit is free to build on the first build floor.
-    /// </summary>
-    static void BuildOrcPit()
-    {
-        Play.Tap("Top");
-        Play.Tap("Panel0/Build");
-        Play.Tap("Confirm");
-    }
-
-    /// <summary>
     /// Sets a saved clock time the given hours back, in the form the game saved it.
     /// </summary>
     static void HoursAgo(string key, double hours)
@@ -56,7 +46,7 @@ public class RewardsTests
     public void BuildingAFloorCompletesAnAchievementThatIsClaimedForItsRewardAndNextTier()
     {
         NewPlayer();
-        BuildOrcPit();
+        Play.Build("Orc Pit");
         Play.Tap("Achievements");
         string screen = Play.Screen();
         Assert.Contains("Panel0/mainName: Tower Builder", screen);
@@ -136,7 +126,7 @@ public class RewardsTests
     public void ComingBackLaterShowsTheOfflineEarningsWhichDoubleOnce()
     {
         NewPlayer();
-        BuildOrcPit();
+        Play.Build("Orc Pit");
         Play.Wait(30);
         HoursAgo("OfflineTime", 2);
         Play.Start();
@@ -167,7 +157,7 @@ public class RewardsTests
     public void ATimeWarpRewardShowsWhatTheTowerMadeInTheWarp()
     {
         NewPlayer();
-        BuildOrcPit();
+        Play.Build("Orc Pit");
         Play.Wait(30);
         double before = Play.Owned(CurrencyID.DarkEnergy);
         FloorReinforcementEntity port = (FloorReinforcementEntity)Array.Find(Game.towerManager.allFloorEntities, floor => floor is FloorReinforcementEntity);
@@ -321,7 +311,7 @@ public class RewardsTests
     public void ANewDayLetsTheOfflineRewardBeDoubledAgain()
     {
         NewPlayer();
-        BuildOrcPit();
+        Play.Build("Orc Pit");
         Play.Tap("DailyRewards");
         Play.Tap("Panel0/Claim");
         PlayerPrefs.SetString("EntityDoubleOfflineRewardsQuantity", "1");
@@ -339,7 +329,7 @@ public class RewardsTests
     public void OfflineTimeIsCappedAtFourHoursAndAMinuteAwayGivesNothing()
     {
         NewPlayer();
-        BuildOrcPit();
+        Play.Build("Orc Pit");
         Play.Wait(30);
         HoursAgo("OfflineTime", 4);
         Play.Start();
