@@ -389,7 +389,7 @@ public static class MainScene
         libraryHolders = new BonusHolder[] {
             Holder("Economy", true, true, Research<ResearchBonusEntity>(EntityID.ResearchMineProduction, true), Research<ResearchBonusEntity>(EntityID.ResearchGoblinDarkEnergy, true)),
             Holder("Warfare", true, true, Research<ResearchBonusEntity>(EntityID.ResearchGoblinBeastDamage, true)),
-            Holder("Sorcery", true, true, Research<ResearchBonusEntity>(EntityID.ResearchSpell1Effect, true)) };
+            Holder("Sorcery", true, true, Research<ResearchBonusEntity>(EntityID.ResearchSpell1Effect, true)), Holder("Next Research", true, true) };
         // Auto-cast fires Dark Punch again 5 s less its cooldown after the damage lands, so a
         // cooldown of 2.5 s has run out by then.
         SpellEntity spell1 = Spell(EntityID.Spell1, CurrencyID.Spell1Time, 2.5f, new float[] { 0.25f, 0.35f, 0.5f });
@@ -775,11 +775,13 @@ public static class MainScene
         TutorialEntity mudFarm = Tutorial(TutorialID.TutorialMudFarmBuilt, gremlin, 1);
         TutorialEntity darkFist = Tutorial(TutorialID.TutorialDarkFist, null, 0);
         List<TutorialEntity> all = new List<TutorialEntity> { initial, build, gremlin, mudFarm, Tutorial(TutorialID.TutorialUpgradeMudFarm, mudFarm, 1), darkFist, Tutorial(TutorialID.TutorialChampionsMet, darkFist, 1) };
-        TutorialID[] others = { TutorialID.TutorialUpgradeGremlinComplete, TutorialID.TutorialSelectOrcMages, TutorialID.TutorialSelectedOrcMages, TutorialID.TutorialLibrary, TutorialID.TutorialJuicer, TutorialID.TutorialSpellFactory, TutorialID.TutorialArbitarium, TutorialID.TutorialGenerator, TutorialID.TutorialHatcheryBuilt, TutorialID.TutorialPause, TutorialID.TutorialApocalypse };
+        TutorialID[] others = { TutorialID.TutorialUpgradeGremlinComplete, TutorialID.TutorialSelectedOrcMages, TutorialID.TutorialLibrary, TutorialID.TutorialJuicer, TutorialID.TutorialSpellFactory, TutorialID.TutorialArbitarium, TutorialID.TutorialGenerator, TutorialID.TutorialHatcheryBuilt, TutorialID.TutorialPause, TutorialID.TutorialApocalypse };
         for (int i = 0; i < others.Length; i++)
         {
             all.Add(Tutorial(others[i], null, 0));
         }
+        // Choosing the Orc Mage waits for the pit's second level, which unlocks it.
+        all.Add(Tutorial(TutorialID.TutorialSelectOrcMages, game.towerManager.FindFloorEntityByID(EntityID.FloorOrcsProducer1), 2));
         postApocalypse = Tutorial(TutorialID.TutorialPostApocalypse, null, 0);
         all.Add(postApocalypse);
         game.tutorialManager.tutorialEntities = all.ToArray();

@@ -133,6 +133,14 @@ public static class Play
         Tap("Confirm");
     }
 
+    /// <summary>
+    /// Runs the game until a cutscene has run out and the tower's buttons show again.
+    /// </summary>
+    public static void WaitForTower()
+    {
+        Assert.True(WaitFor("Panel/Top]", 20));
+    }
+
     public static void Wait(double seconds)
     {
         Engine.Run(seconds);

@@ -58,7 +58,7 @@ public class ResearchTests
     public void LibraryResearchSpeedsUpTheMineUntilItsTopLevel()
     {
         Tower.WithOrcPit();
-        Tower.Restart("CurrencySaveDarkEnergyQuantity", "100", "CurrencySaveFloorDropMineAQuantity", "100");
+        Tower.Restart("CurrencySaveDarkEnergyQuantity", "100", "CurrencySaveFloorDropMineAQuantity", "300");
         Tower.Build("Panel0");
         Assert.Equal(5f, Floor(EntityID.FloorMine1).GetSpawnTime());
         Tower.Build("Panel1");
@@ -82,6 +82,19 @@ public class ResearchTests
         Play.Tap("Confirm");
         Assert.Equal(2, Play.Saved("BonuSaveResearchMineProductionQuantity"));
         Assert.Equal(ore, Play.Saved("CurrencySaveFloorDropMineAQuantity"));
+
+        // Each Library level lists the next group; the third, Sorcery, strengthens Dark Punch.
+        for (int level = 2; level <= 3; level++)
+        {
+            Play.Tap("Panel0/Upgrade");
+            Play.Tap("Confirm");
+            Assert.True(Play.WaitFor("Panel0/levelText: Level " + level, 20));
+        }
+        Assert.Equal("Dark Punch Power", Play.Shown("Panel4/mainName"));
+        double damage = Tower.Combat.activeSpells[0].GetSpellDamage(0);
+        Play.Tap("Panel4/Research");
+        Play.Tap("Confirm");
+        Assert.Equal(damage * 1.25, Tower.Combat.activeSpells[0].GetSpellDamage(0), 3);
 
         Play.Tap("Down");
         Assert.EndsWith("/3", Play.Shown("Panel1/Progress/barText"));

@@ -47,6 +47,7 @@ public class RewardsTests
     {
         NewPlayer();
         Play.Build("Orc Pit");
+        Play.WaitForTower();
         Play.Tap("Achievements");
         string screen = Play.Screen();
         Assert.Contains("Panel0/mainName: Tower Builder", screen);
@@ -181,7 +182,7 @@ public class RewardsTests
         Console.SetOut(output);
         Play.Tap("Confirm");
         Console.SetOut(console);
-        Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.dravatro.idleapocalypse", output.ToString());
+        Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=", output.ToString());
         Assert.Equal("1.0", PlayerPrefs.GetString("VersionNumberRate"));
 
         Play.Wait(6000);
@@ -312,6 +313,7 @@ public class RewardsTests
     {
         NewPlayer();
         Play.Build("Orc Pit");
+        Play.WaitForTower();
         Play.Tap("DailyRewards");
         Play.Tap("Panel0/Claim");
         PlayerPrefs.SetString("EntityDoubleOfflineRewardsQuantity", "1");

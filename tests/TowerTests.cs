@@ -77,6 +77,7 @@ public class TowerTests
     {
         Play.Veteran(100);
         Play.Build("Orc Pit");
+        Play.WaitForTower();
         Play.Tap("Bottom");
         Assert.Contains("FloorNumber: 0", Play.Screen());
         Play.Tap("Bottom");
@@ -156,9 +157,23 @@ public class TowerTests
         Play.Wait(1);
         Assert.DoesNotContain("Next", Play.Screen());
         Assert.Contains("Hint/Text: Go up and build a floor.", Play.Screen());
+
+        // The Orc Pit's cutscene plays out before its tutorial; choosing a creature waits for level 2.
+        Play.Tap("Top");
+        Play.SkipTutorial();
+        Play.Build("Orc Pit");
+        Play.Wait(3);
+        Assert.Contains("Listen to them squeal. Perfect little soldiers.", Play.Screen());
+        Assert.True(Play.WaitFor("Text: Orcs spawn here and march to the champions.", 20));
+        Assert.DoesNotContain("Select a creature", Play.Screen());
+        Play.Give(CurrencyID.DarkEnergy, 50);
         Play.Start();
         Play.Wait(1);
         Assert.DoesNotContain("Welcome to your tower", Play.Screen());
+        Play.Tap("Up");
+        Play.Tap("Panel0/Upgrade");
+        Play.Tap("Confirm");
+        Assert.True(Play.WaitFor("Text: Select a creature to breed it instead.", 5));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -185,6 +200,7 @@ public class TowerTests
     {
         Play.Veteran(100);
         Play.Build("Orc Pit");
+        Play.WaitForTower();
         Play.Tap("Options");
         Play.Tap("Restart");
         Assert.Contains("Instruction/Text: Restart the game?", Play.Screen());
@@ -258,6 +274,7 @@ public class TowerTests
     {
         Play.Veteran(200);
         Play.Build("Orc Pit");
+        Play.WaitForTower();
         Play.Build("Idle Portal");
         Assert.Equal(2, Tower().FindActiveFloorEntityByID(EntityID.FloorIdlePortal1).GetFloorNumber());
         Assert.Equal(3, Tower().topOfTower.GetFloorNumber());
