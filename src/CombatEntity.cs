@@ -111,8 +111,8 @@ public class CombatEntity : GameEntity {
 	}
 	
 	public void TakeDamage(double newDamage){
-		// Health is clamped at zero; damage exactly equal to health leaves 0 without calling Dead.
-		if(GetHealth() - newDamage < 0){
+		// Health is clamped at zero; damage reaching zero health calls Dead.
+		if(GetHealth() - newDamage <= 0){
 			SetHealth(0);
 			Dead();
 		} else{

@@ -21,7 +21,7 @@ public class ConversationHolder : GameClass {
 			cutsceneConversation.conversationText = importManager.GetStringArray(textAsset, attachedEntity.floorID.ToString() + "999", "conversationText");
 			cutsceneConversation.conversationID = importManager.GetConversationIDArray(textAsset, attachedEntity.floorID.ToString() + "999", "conversationID");
 			cutsceneConversation.cutscene = true;
-			cutsceneConversation.conversationNumber = conversationNumber;
+			cutsceneConversation.conversationNumber = 999;
 		}
 		// Rows are read from 0 upward until the first gap, so numbering must be contiguous.
 		while(importManager.GetStringArray(textAsset, attachedEntity.floorID.ToString() + conversationNumber, "conversationText") != null){

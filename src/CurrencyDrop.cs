@@ -64,10 +64,9 @@ public class CurrencyDrop : GameEntity
 				CurrencyID[] dropTypeHolder = importManager.GetCurrencyIDArray (textAsset, GetAttachedEnity ().GetEntityID ().ToString (), "dropType" + (x + 1));
 				if (dropTypeHolder.Length > 0) {
 					currencyDropObjectHolder.Add (new CurrencyDropObject ());
-					// Indexing by x assumes every earlier column was added; a missing dropType1
-					// with a present dropType2 leaves slot 1 with no entry.
-					currencyDropObjectHolder [x].dropType = dropTypeHolder;
-					currencyDropObjectHolder [x].dropAmount = importManager.GetDoubleArray (textAsset, GetAttachedEnity ().GetEntityID ().ToString (), "dropAmount" + (x + 1));
+					// Fills the entry just added, so a missing dropType1 leaves dropType2 in slot 0.
+					currencyDropObjectHolder [currencyDropObjectHolder.Count - 1].dropType = dropTypeHolder;
+					currencyDropObjectHolder [currencyDropObjectHolder.Count - 1].dropAmount = importManager.GetDoubleArray (textAsset, GetAttachedEnity ().GetEntityID ().ToString (), "dropAmount" + (x + 1));
 				}
 			}
 		}

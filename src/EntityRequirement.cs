@@ -10,7 +10,7 @@ public class EntityRequirement : Requirement {
 
 	public string GetRequirementText() {
 		for(int i = 0; i < entityRequirements.Length; i++) {
-			if(FailedRequirement(i)) {
+			if(FailedRequirement(i) && entityRequirements[i].requirementEntity != null) {
 				if(entityRequirements[i].requirementEntity.GerEntityRequirement() != null) {
 					return "Requires " + entityRequirements[i].requirementEntity.GerEntityRequirement().linkedEntity.GetEntityName();
 				}
@@ -68,6 +68,9 @@ public class EntityRequirement : Requirement {
 	public bool ShouldShowEntity() {
 		if(entityRequirements.Length > 0) {
 			for(int i = 0; i < entityRequirements.Length; i++) {
+				if(entityRequirements[i].requirementEntity == null) {
+					continue;
+				}
 				if(entityRequirements[i].requirementEntity.GerEntityRequirement() != null) {
 					if(!entityRequirements[i].requirementEntity.GerEntityRequirement().CheckRequirements()) {
 						return false;

@@ -150,6 +150,8 @@ public class FortuneWheelManager : Manager
 
     IEnumerator GiveReward()
     {
+        // Kept before the delay, as a new spin may pick another sector meanwhile.
+        FortuneWheelSector finalSector = _finalSector;
         yield return new WaitForSeconds(1);
 
         // Renable all UI buttons
@@ -159,7 +161,7 @@ public class FortuneWheelManager : Manager
         }
 
         // Give reward
-        _finalSector.SlotReward.PurchaseOrUnlockSuccessful();
+        finalSector.SlotReward.PurchaseOrUnlockSuccessful();
 
         // We can check rewards after spending turns
         RebuildSlots();

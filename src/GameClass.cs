@@ -196,12 +196,13 @@ public class GameClass : MonoBehaviour
 
 
 	/// <summary>
-	/// When roundDown is set, truncates to one decimal so the display never overstates the value.
-	/// For example, 2.99 becomes 2.9 rather than 3.0 from N1 rounding.
+	/// When roundDown is set, truncates to one decimal, or to a whole number from ten up, so the
+	/// display never overstates the value. For example, 2.99 becomes 2.9 rather than 3.0 from N1
+	/// rounding, and 12.7 becomes 12 rather than 13 from N0.
 	/// </summary>
 	public double RoundDown(double number, bool roundDown) {
 		if(roundDown) {
-			int precision = 1;
+			int precision = number < 10 ? 1 : 0;
 			return System.Math.Floor(number * System.Math.Pow(10, precision)) / System.Math.Pow(10, precision);
 		} else {
 			return number;

@@ -240,7 +240,7 @@ public class ImportManager : GameClass {
 			// header starts with it.
 			rows[i] = rows[i].Substring(1, rows[i].Length - 1); // Because Unity puts a \r \n at end, get rid of \n
 			List<string> cols = splitRow(rows[i]);
-			if(cols[0] != string.Empty)
+			if(cols.Count > 0 && cols[0] != string.Empty)
 			{
 				returnList.Add(cols[0]);
 			}
@@ -286,6 +286,11 @@ public class ImportManager : GameClass {
 		{
 			rows[i] = rows[i].Substring(1, rows[i].Length - 1); // Because Unity puts a \r \n at end, get rid of \n
 			List<string> cols = splitRow(rows[i]);
+			// An empty row, such as the one after a final line break, holds no cells.
+			if(cols.Count == 0)
+			{
+				continue;
+			}
 	
 			// Only the first row with this ID starts the block; a later repeat of the same ID is
 			// treated as a continuation row.
@@ -345,17 +350,22 @@ public class ImportManager : GameClass {
 				if(readingQuote)
 				{
 					// Now there are two possibilities. There is a two in a row meaning it's escaped (and an actual quote in the string of data)
-					if(row[i+1] == '"')
+					if(i + 1 < row.Length && row[i+1] == '"')
 					{
 						i++; // Skip the next one too as it's the expected quote.
+					}
+					// The row ends with the quote: like any last cell with no separator after it, it
+					// is not added.
+					else if(i + 1 == row.Length)
+					{
+						break;
 					}
 					// There is a comma or a row break after the quote meaning end of the data.
 					else if(row[i+1] == ',' || row[i+1] == '\n')
 					{
 						// Then this is an end of the data.
 						readingQuote = false;
-						// Consumes the separator here, so the cell is emitted by the next
-						// separator, not this one.
+						// Moves onto the separator, which is then read below and emits the cell.
 						i++; // Skip the next character, the comma we used to identify a finish.
 					}
 					else

@@ -37,6 +37,7 @@ public class MoveEntity : GameClass {
 
         // Stops any earlier walk so two coroutines never move the same transform.
         StopAllCoroutines();
+        nearDestination = false;
         StartCoroutine(MoveCreatureIEnumerator());
     }
 

@@ -165,9 +165,9 @@ using System.Collections.Generic;
 				StartSpellTeslaEffect();
 			}
 
-			// With auto-cast, waits 5 seconds less the cooldown before casting again; a cooldown
-			// of 3 waits 2 seconds.
-			if (GetBonusManager().GetBonusAmount(BonusID.BonusAutoCastDarkPunch) > 0)
+			// With auto-cast, Dark Punch waits 5 seconds less the cooldown before casting again; a
+			// cooldown of 3 waits 2 seconds.
+			if (entityID == EntityID.Spell1 && GetBonusManager().GetBonusAmount(BonusID.BonusAutoCastDarkPunch) > 0)
 			{
 				yield return new WaitForSeconds(5 - coolDown);
 

@@ -127,21 +127,25 @@ public class TowerManager : Manager
         }
 
         double currencyTotalForCombat = 0;
+        bool settleAll = false;
 
-        // If two producers need each other's primary drop, neither becomes ready and this loop
-        // never ends.
+        // Producers that need each other's primary drop never become ready; once a pass settles
+        // none, the rest are settled as they are.
         while (!HaveAllOfflineProducersBeenCalculated())
         {
+            bool settledAny = false;
             for (int i = 0; i < allProducerFloors.Count; i++)
             {
-                if (IsFloorReadytoProduceResources(allProducerFloors[i]))
+                if (!allProducerFloors[i].IsOfflineTimeCalculated() && (settleAll || IsFloorReadytoProduceResources(allProducerFloors[i])))
                 {
+                    settledAny = true;
                     // Each producer is credited with one sixth of the offline time; the summed
                     // result also becomes offline combat damage.
                     currencyTotalForCombat += allProducerFloors[i].AwardOfflineCurrency(offlineTime / 6d);
                     allProducerFloors[i].SetOfflineTimeToBeCalculated(true);
                 }
             }
+            settleAll = !settledAny;
         }
         FindFloorEntityByID(EntityID.FloorTesla1);
         FindFloorEntityByID(EntityID.FloorMortar1);
@@ -174,8 +178,8 @@ public class TowerManager : Manager
     }
 
     /// <summary>
-    /// True when no still-unsettled producer has a primary drop matching either of this floor's
-    /// first two active requirements.
+    /// True when no other still-unsettled producer has a primary drop matching either of this
+    /// floor's first two active requirements.
     /// </summary>
     public bool IsFloorReadytoProduceResources(FloorProducerEntity floorProducerEntity)
     {
@@ -185,7 +189,7 @@ public class TowerManager : Manager
 
         for (int i = 0; i < allProducerFloors.Count; i++)
         {
-            if (!allProducerFloors[i].IsOfflineTimeCalculated())
+            if (allProducerFloors[i] != floorProducerEntity && !allProducerFloors[i].IsOfflineTimeCalculated())
             {
                 CurrencyID drop = allProducerFloors[i].OfflineGetPrimaryActiveDrop();
                 if (drop == drop1 || drop == drop2)
@@ -998,7 +1002,11 @@ public class TutorialManager : Manager
     IEnumerator StopConversation()
     {
         yield return new WaitForSeconds(0.5f);
-        tutorialUI.HideMainPanel();
+        // A tutorial started meanwhile keeps its panel.
+        if (activeTutorialEntity == null)
+        {
+            tutorialUI.HideMainPanel();
+        }
     }
 
     public void ProgressTutorial()

@@ -85,6 +85,11 @@ public class CombatTests
         Assert.True(Play.Saved("CurrencySaveDarkEnergyQuantity") >= 2);
         Assert.True(Play.Saved("CurrencySaveCreatureDrop1AQuantity") >= 1);
         Assert.Equal(Play.Saved("CurrencySaveDarkEnergyQuantity") / 2, Play.Saved("AchievementAchievementCreaturesDeadProgress"));
+
+        // A hit of exactly the health left kills.
+        CreatureEntity first = Tower.Combat.GetFirstCreature();
+        first.TakeDamage(first.GetHealth());
+        Assert.True(first.IsDead());
         Assert.Equal(0, Engine.exceptionCount);
     }
 

@@ -30,6 +30,15 @@ public class RewardsTests
         PlayerPrefs.SetString(key, key == "DailyRewardDate" ? Convert.ToString(then) : then.ToBinary().ToString());
     }
 
+    /// <summary>
+    /// Makes the floor's spawn cost the given currency.
+    /// </summary>
+    static void Needs(EntityID floor, CurrencyID currency)
+    {
+        FloorProducerEntity producer = (FloorProducerEntity)Game.towerManager.FindActiveFloorEntityByID(floor);
+        Array.Fill(producer.GetActiveGameEntity().GetSpawnRequirement().currencyRequirements[0].currencyType, currency);
+    }
+
     static void Refused(string button)
     {
         Assert.EndsWith("can't be pressed", Program.Tap(button));
@@ -144,7 +153,12 @@ public class RewardsTests
         Assert.Contains("You have already doubled your rewards once today.", Play.Screen());
         Refused("Double");
 
+        // A pit and a mine that each need the other's drop are still both settled.
         Play.Tap("Back");
+        Play.Build("Mine");
+        Play.WaitForTower();
+        Needs(EntityID.FloorOrcsProducer1, CurrencyID.FloorDropMineA);
+        Needs(EntityID.FloorMine1, CurrencyID.CreatureDrop1A);
         Engine.Pause(true);
         HoursAgo("OfflineTime", 1);
         Engine.Pause(false);
@@ -361,17 +375,41 @@ public class RewardsTests
         Play.Tap("Wheel");
         for (int spin = 0; spin < 2; spin++)
         {
-            for (int i = 0; i < sectors.Length; i++)
-            {
-                sectors[i].SlotReward.Probability = i == 4 + spin ? 1 : 0;
-            }
+            Weigh(sectors, 4 + spin);
             Play.Tap("Spin");
             Play.Wait(12);
             Play.Tap("Confirm");
             Assert.Equal(amounts[spin], Play.Owned(winners[spin]));
         }
         Assert.Equal(0, Play.Owned(CurrencyID.Gems));
+
+        // A second spin tapped as soon as the first stops: each gives its own sector.
+        Play.Give(CurrencyID.GambleToken, 2);
+        Play.Tap("Back");
+        Play.Tap("Wheel");
+        Weigh(sectors, 1);
+        Play.Tap("Spin");
+        Weigh(sectors, 0);
+        Input.PressKey(KeyCode.Escape);
+        Engine.Frame();
+        Play.Tap("Wheel");
+        for (int i = 0; i < 60 && Play.Owned(CurrencyID.GambleToken) > 0; i++)
+        {
+            Program.Tap("Spin");
+            Play.Wait(0.2);
+        }
+        Play.Wait(12);
+        Assert.Equal(250, Play.Owned(CurrencyID.DarkEnergy));
+        Assert.Equal(5, Play.Owned(CurrencyID.Gems));
         Assert.Equal(0, Engine.exceptionCount);
+    }
+
+    static void Weigh(FortuneWheelSector[] sectors, int winner)
+    {
+        for (int i = 0; i < sectors.Length; i++)
+        {
+            sectors[i].SlotReward.Probability = i == winner ? 1 : 0;
+        }
     }
 
     [Fact]

@@ -113,6 +113,13 @@ public class TowerTests
         Assert.Equal(1, Tower().FindActiveFloorEntityByID(EntityID.FloorMine1).GetFloorNumber());
         Assert.True(Play.WaitFor("Dig deep, and dig for me.", 3));
         Assert.True(Play.WaitFor("FloorNumber: 1", 5));
+
+        // A floor whose requirement has an empty entry is listed as locked.
+        FloorEntity juicer = Tower().FindFloorEntityByID(EntityID.FloorJuicer1);
+        juicer.entityRequirement = juicer.gameObject.AddComponent<EntityRequirement>();
+        juicer.entityRequirement.entityRequirements = new EntityRequirementObject[] { new EntityRequirementObject() };
+        Play.Tap("Top");
+        Assert.Equal("Requires Nothing", Play.Shown(Play.PanelNamed("Juicer") + "/Locked/Requirement"));
         Assert.Equal(0, Engine.exceptionCount);
     }
 
@@ -244,6 +251,19 @@ public class TowerTests
         Assert.Equal("Second, last", import.GetString(data, "B", "name"));
         Assert.Equal(new string[] { "A", "B" }, import.GetEntityIDsAsString(data).ToArray());
         Assert.Null(import.GetImportData(data, "C", "amount"));
+
+        // A line break after the last row, and a quoted last cell with nothing after it.
+        TextAsset ended = new TextAsset("ID,amount,name\r\nA,1,\"x\"\r\nB,2,\r\n");
+        Assert.Equal(new string[] { "A", "B" }, import.GetEntityIDsAsString(ended).ToArray());
+        Assert.Equal(1, import.GetDouble(ended, "A", "amount"));
+        Assert.Equal(2, import.GetDouble(ended, "B", "amount"));
+        Assert.Null(import.GetImportData(ended, "C", "amount"));
+
+        // A drop with only a second drop column.
+        CurrencyDrop drop = new GameObject("Drop").AddComponent<CurrencyDrop>();
+        drop.entityID = EntityID.DropMine1;
+        drop.LoadData(new TextAsset("ID,dropType2,dropAmount2,\r\nDropMine1,Gems,5,"), import);
+        Assert.Equal(new CurrencyID[] { CurrencyID.Gems }, drop.currencyDropObject[0].dropType);
     }
 
     [Fact]
