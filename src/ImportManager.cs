@@ -349,16 +349,16 @@ public class ImportManager : GameClass {
 			{
 				if(readingQuote)
 				{
-					// Now there are two possibilities. There is a two in a row meaning it's escaped (and an actual quote in the string of data)
-					if(i + 1 < row.Length && row[i+1] == '"')
-					{
-						i++; // Skip the next one too as it's the expected quote.
-					}
 					// The row ends with the quote: like any last cell with no separator after it, it
 					// is not added.
-					else if(i + 1 == row.Length)
+					if(i + 1 == row.Length)
 					{
 						break;
+					}
+					// Now there are two possibilities. There is a two in a row meaning it's escaped (and an actual quote in the string of data)
+					else if(row[i+1] == '"')
+					{
+						i++; // Skip the next one too as it's the expected quote.
 					}
 					// There is a comma or a row break after the quote meaning end of the data.
 					else if(row[i+1] == ',' || row[i+1] == '\n')
