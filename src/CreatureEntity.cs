@@ -221,12 +221,12 @@ public class CreatureEntity : CombatEntity
 	public double GiveDrop (int dropNumber, int numberOfDrops)
 	{
 		if (dropNumber == 1) {
-			double amountGained = 1;
+			double darkEnergyMultiplier = 1;
 			// Any positive double-dark-energy bonus gives a flat factor of 2, not a scaled one.
 			if (GetBonusManager().GetBonusAmount(BonusID.BonusDoubleDarkEnergy)>0) {
-				amountGained = 2;
+				darkEnergyMultiplier = 2;
 			}
-			return GetCurrencyDrop ().GiveDrop (1, GetCreatureDarkEnergyBoost () * amountGained, 0, numberOfDrops);
+			return GetCurrencyDrop ().GiveDrop (1, GetCreatureDarkEnergyBoost () * darkEnergyMultiplier, 0, numberOfDrops);
 		} else {
 			// The unique drop takes its bonus as an additive amount with modifier 1, while dark
 			// energy is multiplied instead.

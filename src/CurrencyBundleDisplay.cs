@@ -48,35 +48,35 @@ public class CurrencyBundleDisplay : GameClass {
 	/// displayCurrencyEvenIfMaxed is set.
 	/// </summary>
 	public void UpdatePanel(CurrencyRequirement bundle) {	
-		int number = 0;
+		int shownCount = 0;
 		storedBundle = bundle;
 		if(bundle.IsRequirementMaxed()) {
 			if(!displayCurrencyEvenIfMaxed) {
 				SetDisplayToMax();
 			} else {
 				ShowCurrencyPanels(true);
-				number = UpdateDisplays(number, bundle);
+				shownCount = UpdateDisplays(shownCount, bundle);
 			}	
 		} else {
 			ShowCurrencyPanels(true);
-			number = UpdateDisplays(number, bundle);
+			shownCount = UpdateDisplays(shownCount, bundle);
 		}	
 
 		UpdateCurrencyAmount();
-		PositionPanels(number);
+		PositionPanels(shownCount);
 	}
 
-	int UpdateDisplays(int number, CurrencyRequirement bundle) {
+	int UpdateDisplays(int shownCount, CurrencyRequirement bundle) {
 		for(int i = 0; i < currencyDisplays.Length; i++) {
 			if(UpdateCurrencyDisplays(i, bundle)) {
-				number++;
+				shownCount++;
 			}
 		}
 
 		// "Free" is set each time, and PositionPanels hides it again when any cost is shown.
 		SetDisplayToFree();
 
-		return number;
+		return shownCount;
 	}
 
 	void SetDisplayToMax() {
@@ -105,17 +105,17 @@ public class CurrencyBundleDisplay : GameClass {
 	}
 
 	/// <summary>
-	/// number is the count of displays that reported a cost. Zero shows the free text. Three or
+	/// shownCount is the count of displays that reported a cost. Zero shows the free text. Three or
 	/// more uses the first three slots, so the array needs at least that many entries.
 	/// </summary>
-	public void PositionPanels(int number) {
-		if(number == 0) {
+	public void PositionPanels(int shownCount) {
+		if(shownCount == 0) {
 			if(freeText != null){freeText.gameObject.SetActive(true);}
 		} else {
 			if(freeText != null){freeText.gameObject.SetActive(false);}
-			if(number == 1) {
+			if(shownCount == 1) {
 				currencyDisplays[0].MoveCurrencyDisplay(new Vector2(0, 0));
-			} else if(number == 2) {
+			} else if(shownCount == 2) {
 				if(overrideDisplayWithOffset) {
 					currencyDisplays[0].MoveCurrencyDisplay(new Vector2(-60, 0));
 					currencyDisplays[1].MoveCurrencyDisplay(new Vector2(65, 0));

@@ -8,7 +8,7 @@ using UnityEngine;
 public class FloorCannonEntity : FloorChargerEntity {
 
    
-	private int fireRate;
+	private int secondsUntilFire;
 	public int fireSpeed;
 	public SpellEntity spell;
     public SpellEntity activeSpell;
@@ -25,7 +25,7 @@ public class FloorCannonEntity : FloorChargerEntity {
 	public override void Initialize(){
 		base.Initialize();
 
-		fireRate = fireSpeed;
+		secondsUntilFire = fireSpeed;
         // Fires a private copy of the spell so changes made while firing stay off the spell asset.
         activeSpell = Instantiate(spell);
 		StartCoroutine(CannonFireIEnumerator());
@@ -46,8 +46,8 @@ public class FloorCannonEntity : FloorChargerEntity {
         // A fireSpeed of zero or an empty charge freezes the countdown; with fireSpeed 3 the
         // cannon fires every third charged second.
         if (fireSpeed != 0 && GetCurrentBonusProgress() > 0){
-            fireRate -= 1;
-            if (fireRate <= 0){
+            secondsUntilFire -= 1;
+            if (secondsUntilFire <= 0){
                 FireCannon();
             }
         }
@@ -59,7 +59,7 @@ public class FloorCannonEntity : FloorChargerEntity {
         animator.SetTrigger("Fire");
         activeSpell.FireSpell();
         // Restarting the countdown after each shot means missed ticks never stack into bursts.
-        fireRate = fireSpeed;
+        secondsUntilFire = fireSpeed;
         DegradeCurrentBonusProgress();
 	}
 

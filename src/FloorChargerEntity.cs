@@ -73,17 +73,17 @@ public class FloorChargerEntity : FloorEntity {
     /// DecreaseResearch runs, and the loop goes on only if that refills the charge.
     /// </summary>
     public override void DegradeOffline(int amountOfTime){
-        int intialAmount = amountOfTime;
+        int timeLeft = amountOfTime;
         // Ends only when the charge reaches zero or exceeds the time left, so a DecreaseResearch
         // that never changes the charge stops on the next pass.
-        while( intialAmount != 0){
+        while( timeLeft != 0){
             if (GetCurrentBonusProgress() == 0){
-                intialAmount = 0;
-            } else if( GetCurrentBonusProgress() > intialAmount){
-                SetCurrentBonusProgress(GetCurrentBonusProgress() - intialAmount);
-                intialAmount = 0;
+                timeLeft = 0;
+            } else if( GetCurrentBonusProgress() > timeLeft){
+                SetCurrentBonusProgress(GetCurrentBonusProgress() - timeLeft);
+                timeLeft = 0;
             } else {
-                intialAmount = intialAmount - GetCurrentBonusProgress();
+                timeLeft = timeLeft - GetCurrentBonusProgress();
                 SetCurrentBonusProgress(0);
                 DecreaseResearch();
             }

@@ -43,10 +43,10 @@ public class FloorCreatureProducerEntity : FloorProducerEntity {
 	public override void GiveDrops(int maxNumberOfResources){
 		// Drop 0 goes to the primary currency and drop 1 to the secondary, matching the offline
 		// drop types.
-		Currency orb = GetCurrencyManager().FindCurrencyByID(OfflineGetPrimaryActiveDrop());
-		Currency blood = GetCurrencyManager().FindCurrencyByID(OfflineGetSecondaryActiveDrop());
-		orb.IncreaseOfflineAmount(GiveDrop(0, maxNumberOfResources));
-		blood.IncreaseOfflineAmount(GiveDrop(1, maxNumberOfResources));
+		Currency primaryCurrency = GetCurrencyManager().FindCurrencyByID(OfflineGetPrimaryActiveDrop());
+		Currency secondaryCurrency = GetCurrencyManager().FindCurrencyByID(OfflineGetSecondaryActiveDrop());
+		primaryCurrency.IncreaseOfflineAmount(GiveDrop(0, maxNumberOfResources));
+		secondaryCurrency.IncreaseOfflineAmount(GiveDrop(1, maxNumberOfResources));
 	}
 
 	public override bool CreateNewEntity(){

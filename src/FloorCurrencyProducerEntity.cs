@@ -36,8 +36,8 @@ public class FloorCurrencyProducerEntity : FloorProducerEntity {
     }
 
     public override void GiveDrops(int maxNumberOfResources){
-        Currency orb = GetCurrencyManager().FindCurrencyByID(OfflineGetPrimaryActiveDrop());
-        orb.IncreaseOfflineAmount(GiveDrop(0, maxNumberOfResources));
+        Currency currency = GetCurrencyManager().FindCurrencyByID(OfflineGetPrimaryActiveDrop());
+        currency.IncreaseOfflineAmount(GiveDrop(0, maxNumberOfResources));
     }
 
     public override double GiveDrop(int dropNumber, int numberOfDrops){

@@ -19,17 +19,17 @@ public class FloorJuicerProducerEntity : FloorCurrencyProducerEntity {
     /// Unlisted creatures use juice animation 0; the array needs at least four entries.
     /// </summary>
     public void GiveJuice(EntityID entityID){
-        int playJuiceAnimation = 0;
+        int juiceAnimationIndex = 0;
 
         if (entityID == EntityID.Creature1A){
-            playJuiceAnimation =1;
+            juiceAnimationIndex =1;
         } else if (entityID == EntityID.Creature2B){
-            playJuiceAnimation =2;
+            juiceAnimationIndex =2;
         } else if (entityID == EntityID.Creature4B){
-            playJuiceAnimation =3;
+            juiceAnimationIndex =3;
         }
 
-        tapAnimator.runtimeAnimatorController = juices[playJuiceAnimation];
+        tapAnimator.runtimeAnimatorController = juices[juiceAnimationIndex];
 
         // Every entry must be a JuicerCurrencyDrop; each one matching this creature grants one
         // drop.

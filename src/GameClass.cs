@@ -87,11 +87,11 @@ public class GameClass : MonoBehaviour
 	/// numberToCheck 4 with modifier 1.5 gives 1.5^3 = 3.375.
 	/// </summary>
 	public double GetModifier(int numberToCheck, float newModifier) {
-		double i = 1;
+		double modifier = 1;
 		for(int x = 1; x < numberToCheck; x++) {
-			i *= newModifier;
+			modifier *= newModifier;
 		}
-		return i;
+		return modifier;
 	}
 
 	public string ConvertToTime(double time, bool showSeconds) {

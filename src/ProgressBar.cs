@@ -10,7 +10,7 @@ public class ProgressBar : GameClass {
 	public bool isTime;
 
 	public void UpdateProgressBar (double currentProgress, double maxProgress) {
-		progressBar.sizeDelta = new Vector2 (GetProgressPercentage (currentProgress, maxProgress), progressBar.sizeDelta.y);
+		progressBar.sizeDelta = new Vector2 (GetProgressBarWidth (currentProgress, maxProgress), progressBar.sizeDelta.y);
 		if (barText != null) {
 			if (isTime == true) {
 				barText.text = ConvertToTime (currentProgress, true);
@@ -24,7 +24,7 @@ public class ProgressBar : GameClass {
 	/// Returns bar width, not a fraction. Zero max gives 0; full or over gives barlength. Ratio is
 	/// rounded to two places: 0.456 of 200 gives 0.46 × 200 = 92.
 	/// </summary>
-	private float GetProgressPercentage (double currentProgress, double maxProgress) {
+	private float GetProgressBarWidth (double currentProgress, double maxProgress) {
 		if (maxProgress == 0) {
 			return 0;
 		} else {

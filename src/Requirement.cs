@@ -17,11 +17,11 @@ public class Requirement : GameClass {
 	}
 
 	public  int GetLinkedLevel() {
-		int i = 0;
+		int level = 0;
 		if(linkedEntity != null) {
-			i = (int)linkedEntity.GetQuantity();
+			level = (int)linkedEntity.GetQuantity();
 		}
-		return i;
+		return level;
 	}
 
 	/// <summary>

@@ -78,7 +78,7 @@ public class TowerManager : Manager
         {
             return null;
         }
-        FloorEntity juicerFloor = GetFloorProducerEntityCont(EntityID.FloorJuicer1, entityID);
+        FloorEntity juicerFloor = GetProducerFloorUsingCreature(EntityID.FloorJuicer1, entityID);
         if (juicerFloor != null)
         {
             return juicerFloor;
@@ -88,7 +88,7 @@ public class TowerManager : Manager
 
     }
 
-    private FloorEntity GetFloorProducerEntityCont(EntityID floorEntityID, EntityID creatureEntityID)
+    private FloorEntity GetProducerFloorUsingCreature(EntityID floorEntityID, EntityID creatureEntityID)
     {
         if (floorEntityID == EntityID.FloorJuicer1)
         {
@@ -256,20 +256,20 @@ public class TowerManager : Manager
     /// </summary>
     public int GetHighestFloor()
     {
-        int floorCheck = 0;
+        int highestFloor = 0;
         for (int i = 0; i < allActiveFloors.Count; i++)
         {
             if (!allActiveFloors[i].IsBuildFloor())
             {
                 int thisFloor = allActiveFloors[i].GetFloorNumber();
-                if (thisFloor > floorCheck)
+                if (thisFloor > highestFloor)
                 {
-                    floorCheck = thisFloor;
+                    highestFloor = thisFloor;
                 }
             }
         }
 
-        return floorCheck + 1;
+        return highestFloor + 1;
     }
     /// <summary>
     /// Mirror of GetHighestFloor: one below the deepest non-build floor, or -1 when there is no
@@ -277,20 +277,20 @@ public class TowerManager : Manager
     /// </summary>
     public int GetLowestFloor()
     {
-        int floorCheck = 0;
+        int lowestFloor = 0;
         for (int i = 0; i < allActiveFloors.Count; i++)
         {
             if (!allActiveFloors[i].IsBuildFloor())
             {
                 int thisFloor = allActiveFloors[i].GetFloorNumber();
-                if (thisFloor < floorCheck)
+                if (thisFloor < lowestFloor)
                 {
-                    floorCheck = thisFloor;
+                    lowestFloor = thisFloor;
                 }
             }
         }
 
-        return floorCheck - 1;
+        return lowestFloor - 1;
     }
 
     /// <summary>
@@ -804,16 +804,16 @@ public class TowerManager : Manager
 
     public FloorEntity[] FindPossibleFloorsToBuild(bool isAboveGround)
     {
-        List<FloorEntity> floorsToListFloorID = new List<FloorEntity>();
+        List<FloorEntity> buildableFloors = new List<FloorEntity>();
         for (int i = 0; i < allFloorEntities.Length; i++)
         {
             if (allFloorEntities[i].IsUnlocked() == false && allFloorEntities[i].CanBeBuilt(isAboveGround, true))
             {
-                floorsToListFloorID.Add(allFloorEntities[i]);
+                buildableFloors.Add(allFloorEntities[i]);
             }
         }
-        floorsToListFloorID.Sort(SortByEntityRequirement);
-        return floorsToListFloorID.ToArray();
+        buildableFloors.Sort(SortByEntityRequirement);
+        return buildableFloors.ToArray();
     }
 
     /// <summary>

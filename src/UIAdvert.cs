@@ -17,11 +17,11 @@ public class UIAdvert : UIClass
 		base.UpdatePanel ();
 		// The quantity is truncated to an int and drives three parallel arrays; checks and arrows
 		// must be at least as long as backgroundSprites.
-		int meow = (int)productionBoostReward.GetQuantity();
-		Debug.Log(meow);
+		int boostTier = (int)productionBoostReward.GetQuantity();
+		Debug.Log(boostTier);
 		for(int i = 0; i < backgroundSprites.Length; i++)
 		{
-			if(meow > i)
+			if(boostTier > i)
 			{
 				backgroundSprites[i].sprite = activeSprite;
 				checks[i].gameObject.SetActive(true);
@@ -33,14 +33,14 @@ public class UIAdvert : UIClass
 			}
 			// Exactly one arrow marks the next step; at quantity 3 with three steps no arrow
 			// shows.
-			if(meow == i)
+			if(boostTier == i)
 				arrows[i].gameObject.SetActive(true);
 			else
 				arrows[i].gameObject.SetActive(false);
 		}
 
 		// At quantity 3 every step is filled, so the text explains the remaining reward.
-		if(meow == 3)
+		if(boostTier == 3)
 		{
 			if(AdsRemoved())
 				maxedText.text = "Press the button to set your remaining time to 4h...";

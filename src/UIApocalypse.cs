@@ -50,11 +50,11 @@ public class UIApocalypse : UIClass
     {
 
         int i = Random.Range (0,explosionAnimators.Length);
-        int num = GetApocalypseManager ().GetDamageTracker ();
-        // r ranges from num/2 up to num + 24, so more tracked damage pushes toward bigger
-        // explosions; with num 0 it always stays below 30 and plays small.
-        int r = Random.Range(0,num/2  + 25);
-        r += num/2;
+        int damageProgress = GetApocalypseManager ().GetDamageTracker ();
+        // r ranges from damageProgress/2 up to damageProgress + 24, so more tracked damage pushes
+        // toward bigger explosions; with damageProgress 0 it always stays below 30 and plays small.
+        int r = Random.Range(0,damageProgress/2  + 25);
+        r += damageProgress/2;
 
         if (r < 30) {
             explosionAnimators [i].SetTrigger ("ExplodeSmall");

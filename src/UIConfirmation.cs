@@ -85,16 +85,16 @@ public class UIConfirmation : UIClass {
     /// destroyed; it falls back to page 0.
     /// </summary>
     public void PressMoreButton() {
-        int openShop = 0;
+        int shopPageIndex = 0;
         if (activeConfirmPanel != null) {
-            openShop = activeConfirmPanel.ShopPanelToShow();
+            shopPageIndex = activeConfirmPanel.ShopPanelToShow();
         }
         RestoreBackUpPanel();
         LeaveConfirmUI();
         UIPageHolder ui = (UIPageHolder)GetUIManager().FindUI(UIID.UIGemShop);
         // The cast fails if the gem shop page at that index is not a panel list.
-        UIPanelListHolder pageToOpen = (UIPanelListHolder)ui.pages[openShop];
-        ui.SetPageNumber(openShop);
+        UIPanelListHolder pageToOpen = (UIPanelListHolder)ui.pages[shopPageIndex];
+        ui.SetPageNumber(shopPageIndex);
         // Zero scrolls the page to its bottom.
         pageToOpen.scrollRect.verticalNormalizedPosition = 0;
         GetUIManager().OpenUIByID(UIID.UIGemShop);
@@ -142,21 +142,21 @@ public class UIConfirmation : UIClass {
     /// restored.
     /// </summary>
     private bool RestoreBackUpPanel() {
-        bool closePanels = true;
+        bool restoreBackup = true;
         if (activeConfirmPanel != null) {
             // Not enough currency and the second restart prompt discard the backup instead of
             // returning to it.
             if (activeConfirmPanel.GetConfirmID() == ConfirmID.NotEnoughCurrency) {
-                closePanels = false;
+                restoreBackup = false;
             }
             if (activeConfirmPanel.GetConfirmID() == ConfirmID.Restart2) {
-                closePanels = false;
+                restoreBackup = false;
             }
             Destroy(activeConfirmPanel.gameObject);
             activeConfirmPanel = null;
         }
         
-        if (closePanels) {
+        if (restoreBackup) {
             if (backupConfirmPanel != null) {
                 activeConfirmPanel = backupConfirmPanel;
                 backupConfirmPanel = null;

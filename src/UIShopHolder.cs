@@ -42,10 +42,10 @@ public class UIShopHolder : GameClass {
 		DestroyAllPanels();
 		// A null or empty list builds nothing, and only the arrow state is updated.
 		if ((object)gameEntities != null && gameEntities.Count > 0){
-		//Now set the width of the panel holder
+		//Now set the size of the panel holder
 		int yadd = 0;
 		int maxPerHoriz = 0;
-		float width = 0;
+		float holderSize = 0;
 		if (isHorizontal){
 			maxPerHoriz = GetMaxNumberOfEntities();
 			float initialAdd = 0f;
@@ -56,8 +56,8 @@ public class UIShopHolder : GameClass {
 				initialAdd = GetTowerManager().GetOverridePanel().distanceBetweenPanelsX;
 				numberOfPanels--;
 			}
-			width = numberOfPanels*templatePanel.GetDistanceBetweenPanelsX() + initialAdd;
-			holder.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
+			holderSize = numberOfPanels*templatePanel.GetDistanceBetweenPanelsX() + initialAdd;
+			holder.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, holderSize);
 		} else {
 			// The grid uses as many columns as fit in 1000 units; a spacing above 1000 gives zero
 			// and then divides by zero.
@@ -70,11 +70,11 @@ public class UIShopHolder : GameClass {
 			// Rows are rounded up and half a row is added, with a minimum height of 1900; for
 			// example 7 entities, 3 columns and a 250 row height give 3*250+125 = 875, raised to
 			// 1900.
-			width = (GetMaxNumberOfEntities()/maxPerHoriz + yadd) * templatePanel.GetDistanceBetweenPanelsY() + templatePanel.GetDistanceBetweenPanelsY()/2;
-			if (width < 1900) {
-				width = 1900;
+			holderSize = (GetMaxNumberOfEntities()/maxPerHoriz + yadd) * templatePanel.GetDistanceBetweenPanelsY() + templatePanel.GetDistanceBetweenPanelsY()/2;
+			if (holderSize < 1900) {
+				holderSize = 1900;
 			}
-			holder.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, width);
+			holder.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, holderSize);
 		}
 
 		if (overrideMaxPerHorizonatal != -1){
@@ -103,7 +103,7 @@ public class UIShopHolder : GameClass {
 			} else {
 				// Rows go down from the top of the holder, with the first row's centre half a row
 				// below the top edge.
-				panelTransform.anchoredPosition = new Vector2(initialPanelX + (i % maxPerHoriz) * distanceX, initialYOffset + (width/2 - distanceY /2 + (i/maxPerHoriz) *(distanceY * -1)));
+				panelTransform.anchoredPosition = new Vector2(initialPanelX + (i % maxPerHoriz) * distanceX, initialYOffset + (holderSize/2 - distanceY /2 + (i/maxPerHoriz) *(distanceY * -1)));
 			}
 			panelTransform.localScale = (Vector2) new Vector2(1, 1);
 			uiPanels.Add(newPanel);

@@ -10,24 +10,24 @@ public class UIViewPortScaler : GameClass {
     {
         RectTransform rectTransform = GetComponent<RectTransform>();
 
-        float phoneSize = -345;
-        float tabletSize = -300;
+        float topOffset = -345;
+        float bottomOffset = -300;
 
         AspectRatio ratio = GetAspectRatio(Camera.main);
 
         switch (ratio)
         {
             case AspectRatio.Pixel:
-                phoneSize = -472;
-                tabletSize = -375;
+                topOffset = -472;
+                bottomOffset = -375;
                 break;
             default:
                 break;
         }
 
-        // Bottom inset = tabletSize and top inset = -phoneSize. The default is bottom -300 and top
+        // Bottom inset = bottomOffset and top inset = -topOffset. The default is bottom -300 and top
         // 345. With the Pixel ratio it is bottom -375 and top 472.
-        rectTransform.offsetMin = new Vector2(rectTransform.offsetMin.x, tabletSize);
-        rectTransform.offsetMax = new Vector2(rectTransform.offsetMax.x, -phoneSize);
+        rectTransform.offsetMin = new Vector2(rectTransform.offsetMin.x, bottomOffset);
+        rectTransform.offsetMax = new Vector2(rectTransform.offsetMax.x, -topOffset);
     }
 }

@@ -158,8 +158,8 @@ public class GameManager : Manager
             return "---";
         }
         // First convert to seconds
-        int intValue = Mathf.CeilToInt((float)doubleToConvert);
-        TimeSpan time = TimeSpan.FromSeconds(intValue);
+        int totalSeconds = Mathf.CeilToInt((float)doubleToConvert);
+        TimeSpan time = TimeSpan.FromSeconds(totalSeconds);
 
         string textTime = string.Empty;
         if (time.Days > 0)
