@@ -77,8 +77,7 @@ public class BonusHolder : GameEntity {
 	public double GetBonusValue(BonusID bonusID){
 		double valueToReturn = 0;
 		for(int i=0;i<bonus.Length;i++){
-			double checkValue = bonus[i].GetBonusAmount(bonusID);
-			valueToReturn += checkValue;
+			valueToReturn += bonus[i].GetBonusAmount(bonusID);
 		}
 		return valueToReturn;
 	}

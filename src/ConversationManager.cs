@@ -226,7 +226,7 @@ public class ConversationManager : Manager
     // Create speech bubble
     void CreateSpeechBuble()
     {
-        conversationBubble = Instantiate(conversationBubblePrefab) as SpeechBubble;
+        conversationBubble = Instantiate(conversationBubblePrefab);
     }
     #endregion
 }

@@ -112,8 +112,7 @@ public class CurrencyDrop : GameEntity
 
 	public double GetDropAmount (int number)
 	{
-		double baseAmount = GetBaseDropAmount (number);
-		return baseAmount;
+		return GetBaseDropAmount (number);
 	}
 
 	public double GetNextBaseDropAmount (int number)

@@ -8,8 +8,7 @@ public class DropDisplay : CurrencyDisplay {
 
 	public override void UpdateCurrencyAmount () {
 		if (GetStoredCurrency () != null) {
-			string newString = string.Empty;
-			newString= TurnCurrencyToNiceText (GetStoredCurrency ().currencyID, GetStoredAmount (),true);
+			string newString = TurnCurrencyToNiceText (GetStoredCurrency ().currencyID, GetStoredAmount (),true);
 
 			if (showNextAmount) {
 				newString = newString + " >> " + TurnCurrencyToNiceText (GetStoredCurrency ().currencyID, GetNextStoredAmount (),true);

@@ -18,8 +18,7 @@ public class FloorChargerEntity : FloorEntity {
         GetSaveManager().SetSaveInt(GetSaveString() + "BonusProgress", amount);
     }
     public void IncreaseCurrentBonusProgress(int amount){
-        int amountIncreased = GetCurrentBonusProgress() + amount;
-        SetCurrentBonusProgress(amountIncreased);
+        SetCurrentBonusProgress(GetCurrentBonusProgress() + amount);
     }
 
     public override void Reset(){

@@ -54,7 +54,7 @@ public class FloorCreatureProducerEntity : FloorProducerEntity {
         // creature exists.
         if (!GetCombatManager().IsCombatFull() && GetCreatureEntity().spawnRequirement.CheckRequirements()){
         	GetCreatureEntity().spawnRequirement.SpendRequirements();
-            CreatureEntity newCreature = (CreatureEntity) Instantiate(GetCreatureEntity(), GetSpawnPosition(GetCreatureEntity()) + (Vector2) transform.position, Quaternion.identity);
+            CreatureEntity newCreature = Instantiate(GetCreatureEntity(), GetSpawnPosition(GetCreatureEntity()) + (Vector2) transform.position, Quaternion.identity);
             // The owner floor is attached before Initialize and the first move, which both run
             // against this floor.
             newCreature.attachedFloorEntity = this;

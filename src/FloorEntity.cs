@@ -155,8 +155,6 @@ public class FloorEntity : GameEntity {
     /// above-ground flag must match the request.
     /// </summary>
     public bool CanBeBuilt(bool aboveGround, bool doBuildableCheck){
-        bool isTrue = true;
-
         if (entityRequirement != null && !entityRequirement.ShouldShowEntity()){
             return false;
         } 
@@ -167,7 +165,7 @@ public class FloorEntity : GameEntity {
             }               
         }  
 
-        if (aboveGround == isTrue & isAboveGround == isTrue){
+        if (aboveGround & isAboveGround){
             return true;
         }
         else if (!aboveGround & !isAboveGround){

@@ -89,7 +89,7 @@ public class FloorReinforcementEntity : FloorEntity {
 		}else{
 			reinforcementArriveTime = (int)dropShipCurrency.GetQuantity();
 		}
-		activeDropOffShip = Instantiate(dropOffShip, dropOffShip.shipSpawn, Quaternion.identity) as DropOffShipEntity;
+		activeDropOffShip = Instantiate(dropOffShip, dropOffShip.shipSpawn, Quaternion.identity);
 		activeDropOffShip.Initialize();
 		StartCoroutine(DropShipEntityIEnumerator());
 	}

@@ -170,8 +170,7 @@ public class ImportManager : GameClass {
 	
 	public string[] GetStringArray (TextAsset newAsset, string entityID, string key)
 	{
-		string[] tempStringArray = GetImportData(newAsset, entityID, key);
-		return tempStringArray;
+		return GetImportData(newAsset, entityID, key);
 	}
 	
 	

@@ -61,9 +61,7 @@ public class OfflineManager : Manager {
 		// Ends at 60, not 59, so the total reaches zero at midnight: 23:59:59 gives 1, 00:00:00
 		// gives 86400.
 		int nSeconds = 60-now.Second;
-		int n5 = (nHours*3600) + (nMinutes*60) + (nSeconds);
-		
-		return n5;
+		return (nHours*3600) + (nMinutes*60) + (nSeconds);
 	}
 	
 	public bool CanDailyRefresh ()
@@ -151,8 +149,7 @@ public class OfflineManager : Manager {
 	{
 		DateTime currentDateTime = System.DateTime.Now;
 		DateTime nextDateTime = currentDateTime.AddDays(1).Date;
-		double totalSeconds = (nextDateTime - currentDateTime).TotalSeconds;
-		return totalSeconds;
+		return (nextDateTime - currentDateTime).TotalSeconds;
 	}
 	
 	public void MarkOffline ()

@@ -45,8 +45,7 @@ using UnityEngine;
 		public double GetBaseSpellDamage()
 		{
 			float x = (float)GetQuantity();
-			double y = Mathf.Pow(1.03f, (x + 1)) + (8 * ((1 - Mathf.Pow(1.03f, x)) / -0.029999971f)) + 266;
-			return y;
+			return Mathf.Pow(1.03f, (x + 1)) + (8 * ((1 - Mathf.Pow(1.03f, x)) / -0.029999971f)) + 266;
 		}
 
 		/// <summary>

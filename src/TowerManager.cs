@@ -78,13 +78,7 @@ public class TowerManager : Manager
         {
             return null;
         }
-        FloorEntity juicerFloor = GetProducerFloorUsingCreature(EntityID.FloorJuicer1, entityID);
-        if (juicerFloor != null)
-        {
-            return juicerFloor;
-        }
-
-        return null;
+        return GetProducerFloorUsingCreature(EntityID.FloorJuicer1, entityID);
 
     }
 
@@ -735,10 +729,9 @@ public class TowerManager : Manager
 
     private void StoreFloor(FloorEntity oldFloor, FloorEntity newFloor)
     {
-        bool isTrue = true;
         // Reads oldFloor without a null check, so the first switch straight onto combat or
         // reinforcement would throw.
-        if (newFloor != null && (newFloor.IsCombatFloor() == isTrue || newFloor.IsReinforcementFloor() == isTrue) && !(oldFloor.IsCombatFloor() || oldFloor.IsReinforcementFloor()))
+        if (newFloor != null && (newFloor.IsCombatFloor() || newFloor.IsReinforcementFloor()) && !(oldFloor.IsCombatFloor() || oldFloor.IsReinforcementFloor()))
         {
             lastFloor = oldFloor;
         }

@@ -15,7 +15,7 @@ public class UICombat : UIClass
 		base.UpdatePanel();
 		PinataEntity pinata = GetCombatManager().GetCombatPinata();
 		rewardIcon.sprite = GetCurrencyManager().FindCurrencyByID(pinata.GetCurrentReward()).GetEntityIcon();
-		rewardAmount.text = ConvertToNiceNumber((double)pinata.GetCurrentRewardAmount());
+		rewardAmount.text = ConvertToNiceNumber(pinata.GetCurrentRewardAmount());
 		levelText.text = GetCombatManager().GetCombatPinata().GetPlayerFacingLevel();
 
 		// When the requirement passes, the panel moves 55 units left while keeping its vertical

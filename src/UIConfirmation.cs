@@ -202,8 +202,7 @@ public class UIConfirmation : UIClass {
 
     private void BuildConfirmPanel(ConfirmID confirmID, GameEntity newEntity) {
         // Instantiate fails if no panel prefab matches the ID.
-        UIConfirmPanel confirmPanel = Instantiate(FindPanelByID(confirmID));
-        activeConfirmPanel = confirmPanel;
+        activeConfirmPanel = Instantiate(FindPanelByID(confirmID));
         activeConfirmPanel.BuildPanel(newEntity);
         UpdatePanel();
     }

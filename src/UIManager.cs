@@ -92,8 +92,7 @@ public class UIManager : Manager
     /// </summary>
     public bool AllowInterruption()
     {
-        bool allowInterruption = activeUI.allowInterruption;
-        return allowInterruption;
+        return activeUI.allowInterruption;
     }
 
 

@@ -82,9 +82,9 @@ public class UIPanelList : GameClass {
 	}
 
 	UIPanel PlaceUIPanel (UIPanel newPanel, Vector2 position) {
-		UIPanel actualPanel = (UIPanel)Instantiate(newPanel);
+		UIPanel actualPanel = Instantiate(newPanel);
 		actualPanel.transform.SetParent(holder);
-		actualPanel.transform.localScale = (Vector2) new Vector2(1, 1);
+		actualPanel.transform.localScale = new Vector2(1, 1);
 		
 		// Panels are centred, so they move half their height below the running edge; for example a
 		// 200 high panel at y 0 sits at y -100.

@@ -41,7 +41,7 @@ public class UIShopHolder : GameClass {
 	public void BuildPanels (bool overrideInititalPanel) {
 		DestroyAllPanels();
 		// A null or empty list builds nothing, and only the arrow state is updated.
-		if ((object)gameEntities != null && gameEntities.Count > 0){
+		if (gameEntities != null && gameEntities.Count > 0){
 		//Now set the size of the panel holder
 		int yadd = 0;
 		int maxPerHoriz = 0;
@@ -87,7 +87,7 @@ public class UIShopHolder : GameClass {
 			if (overrideInititalPanel && i == 0){
 				useThisPanel = GetTowerManager().GetOverridePanel();
 			}
-			UIPanel newPanel = (UIPanel)Instantiate(useThisPanel);
+			UIPanel newPanel = Instantiate(useThisPanel);
 			newPanel.transform.SetParent(holder);
 
 			float distanceX = newPanel.GetDistanceBetweenPanelsX();
@@ -105,7 +105,7 @@ public class UIShopHolder : GameClass {
 				// below the top edge.
 				panelTransform.anchoredPosition = new Vector2(initialPanelX + (i % maxPerHoriz) * distanceX, initialYOffset + (holderSize/2 - distanceY /2 + (i/maxPerHoriz) *(distanceY * -1)));
 			}
-			panelTransform.localScale = (Vector2) new Vector2(1, 1);
+			panelTransform.localScale = new Vector2(1, 1);
 			uiPanels.Add(newPanel);
 			newPanel.name = "Panel"+i;
 		}
@@ -136,7 +136,7 @@ public class UIShopHolder : GameClass {
 
 	public void UpdateScrollPanelArrows () {
 		if (scrollPanelArrows != null){
-			if ((object)gameEntities != null){
+			if (gameEntities != null){
 				// Arrows allow dragging only when there are more than two entities.
 				if (gameEntities.Count > 2){
 					scrollPanelArrows.SetDraggableNow(true);
@@ -181,7 +181,7 @@ public class UIShopHolder : GameClass {
 		if (entityIDToStore != storedEntityID){
 			return true;
 		}
-		if ((object)newGameEntities == null || (object)gameEntities == null){
+		if (newGameEntities == null || gameEntities == null){
 			return true;
 		}
 		if (newGameEntities.Count == 0 || gameEntities.Count == 0){

@@ -149,7 +149,7 @@ public class UITower : UIClass
                 {
                     if (GetFloorProducerEntity().GetActiveGameEntity().GetEntityID() == uiPanel.GetGameEntity().GetEntityID())
                     {
-                        activeFloorPanel = (UIFloorPanel)shopHolder.uiPanels[i];
+                        activeFloorPanel = uiPanel;
                     }
                 }
 
