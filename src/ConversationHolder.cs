@@ -52,10 +52,10 @@ public class ConversationHolder : GameClass {
 	}
 
 	public ConversationEntity GetConversationEntity(ConversationID conversationID){
-		// IDs above HeadCultist map to this floor's entities offset by 2; the rest use the head
+		// IDs above HeadCultist map to this floor's entities from Entity1 on; the rest use the head
 		// cultist.
 		if(conversationID > ConversationID.HeadCultist){
-			return conversationEntities[(int)conversationID - 2];
+			return conversationEntities[(int)conversationID - (int)ConversationID.Entity1];
 		}
 		return GetTowerManager().headCultist.GetConversationEntity();
 	}
@@ -63,7 +63,7 @@ public class ConversationHolder : GameClass {
 
 [System.Serializable]
 public class Conversation{
-	[TooltipAttribute("Text object where value will be placed (not required)")]
+	[Tooltip("Text object where value will be placed (not required)")]
 	public string[] conversationText;
 	public ConversationID[] conversationID;
 	public bool cutscene;

@@ -32,9 +32,8 @@ using UnityEngine;
 		public override double CalculateHealth()
 		{
 			float x = (float)GetQuantity();
-			// The divisor is about 1 - 1.05, so this term equals 500 times the sum of 1.05^i for i
-			// below x.
-			double y = Mathf.Pow(1.05f, (x + 1)) + (500 * ((1 - Mathf.Pow(1.05f, x)) / -0.049999952f)) + 500;
+			// This term equals 500 times the sum of 1.05^i for i below x.
+			double y = Mathf.Pow(1.05f, (x + 1)) + (500 * ((1 - Mathf.Pow(1.05f, x)) / (1 - 1.05f))) + 500;
 			return y * GetChampionHealthBoost();
 		}
 
@@ -45,7 +44,7 @@ using UnityEngine;
 		public double GetBaseSpellDamage()
 		{
 			float x = (float)GetQuantity();
-			return Mathf.Pow(1.03f, (x + 1)) + (8 * ((1 - Mathf.Pow(1.03f, x)) / -0.029999971f)) + 266;
+			return Mathf.Pow(1.03f, (x + 1)) + (8 * ((1 - Mathf.Pow(1.03f, x)) / (1 - 1.03f))) + 266;
 		}
 
 		/// <summary>

@@ -199,7 +199,7 @@ public class SoundManager : Manager {
 		}
 		else
 		{
-			mainAudioSource.volume = 00.0f;
+			mainAudioSource.volume = 0.0f;
 		}
 		GetUIManager().FindUI(UIID.UIOptions).UpdatePanel();
 	}

@@ -856,11 +856,8 @@ public class TowerManager : Manager
     }
 }
 /// <summary>
-/// Tutorial manager.
+/// Tutorial manager: handles all the tutorials in the game.
 /// </summary>
-/*
-THIS MANAGER HANDLES ALL THE TUTORIALS IN THE GAME.
-*/
 
 public class TutorialManager : Manager
 {
